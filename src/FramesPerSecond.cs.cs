@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class FramesPerSecond : MonoBehaviour
+{
+    /// accumulated fps for computing the average
+    private float accum = 0;
+
+    /// frames drawed in the interval
+    private int frames = 0;
+
+    /// left time for current interval
+    private float timeLeft;
+
+    /// current fps
+    private float FPS;
+
+    /// required to see the FPS
+    private GUIText fpsTextRef;
+
+    /// interval for FPS computation
+    private float updateInterval = 0.5f;
+
+
+    // Use this for initialization
+    void Start()
+    {
+        timeLeft = updateInterval;
+        fpsTextRef = GetComponent<GUIText>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        timeLeft -= Time.deltaTime;
+        // Uses instantaneous frame rate scaled by timeScale, so slow motion reads lower.
+        accum += Time.timeScale / Time.deltaTime;
+        ++frames;
+
+        // Reports the average of the per-frame rates over each half-second window.
+        if (timeLeft <= 0.0f)
+        {
+            FPS = accum / (float)frames;
+            timeLeft = updateInterval;
+            accum = 0.0f;
+            frames = 0;
+            fpsTextRef.text = "FPS\n" + FPS.ToString("0.00");
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Tutorial : MonoBehaviour
+{
+    float lerpValue;
+
+    void Start()
+    {
+        lerpValue = 0;
+    }
+
+    void Update()
+    {
+        lerpValue += Time.deltaTime;
+        // A figure-eight: x swings ±6 with a period of PI seconds, y swings ±3 at twice that rate.
+        float x = Mathf.Cos(lerpValue * 2f) * 360f / 60f;
+        float y = Mathf.Sin(lerpValue * 4f) * 360f / 60f / 2f;
+
+        transform.localPosition = new Vector3(x, y, 0f);
+
+        // Follows LevelController.isTutorialEnabled each frame.
+        if (gameObject.activeSelf && !LevelController.isTutorialEnabled)
+        {
+            gameObject.SetActive(false);
+        }
+
+        if (!gameObject.activeSelf && LevelController.isTutorialEnabled)
+        {
+            gameObject.SetActive(true);
+        }
+    }
+}
