@@ -9,6 +9,7 @@ using System.Collections;
 public class CuteWitch : MonoBehaviour {
 	
 	public enum State { none, portal, attack, capture }
+	public const State WITCH_RUN = State.none;
 	/// <summary>
 	/// Static, so other scripts read the current phase without a reference. Start resets it because
 	/// statics outlive a scene reload.

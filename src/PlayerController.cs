@@ -28,6 +28,7 @@ public class PlayerController : MonoBehaviour {
 	public enum WitchPortalType
 	{
 		Portal,
+		Ending = Portal,
 		Artifact
 	}
 

@@ -211,8 +211,8 @@ public class Room : MonoBehaviour
             witchAnimator.SetTrigger("peaktoflyingtrigger");
             witchTransform.position = witchStartPoint.position;
 
-            Sound_Manager_Script.instance.PlayMusic(Sound_Manager_Script.instance.soundsList.transitionMusic);
-            Sound_Manager_Script.instance.StopSound(Sound_Manager_Script.instance.soundsList.firewood_crackling_loop);
+            Sound_Manager_Script.instance.PlayMusic(soundsList.transitionMusic);
+            Sound_Manager_Script.instance.StopSound(soundsList.firewood_crackling_loop);
             seqState = 20;
 		}
 		else if(seqState == 20)
@@ -221,7 +221,7 @@ public class Room : MonoBehaviour
 			if(lerpTime > 0.3f)
 			{
                 
-                Sound_Manager_Script.instance.PlaySound(Sound_Manager_Script.instance.soundsList.witch_poof);
+                Sound_Manager_Script.instance.PlaySound(soundsList.witch_poof);
 				// The poof effect destroys itself after 3 s; it is spawned 1 unit above the
 				// witch's start point.
 				Destroy(Instantiate(witchPoof, witchStartPoint.position + Vector3.up, witchPoof.transform.rotation), 3);
@@ -261,7 +261,7 @@ public class Room : MonoBehaviour
 			if(lerpTime > 0.5f)
 			{
 
-                Sound_Manager_Script.instance.PlaySound(Sound_Manager_Script.instance.soundsList.witchlaugh1);
+                Sound_Manager_Script.instance.PlaySound(soundsList.witchlaugh1);
                 witchAnimator.SetTrigger("pickpouchtrigger");
                 StartCoroutine("PlayPouchPickupSoundDelayed");
                 lerpTime = 0;
@@ -455,16 +455,16 @@ public class Room : MonoBehaviour
     IEnumerator PlayPortalCreationSoundsDelayed()
     {
         yield return new WaitForSeconds(1.3f);
-        Sound_Manager_Script.instance.PlaySound(Sound_Manager_Script.instance.soundsList.portal_whoosh);
+        Sound_Manager_Script.instance.PlaySound(soundsList.portal_whoosh);
         yield return new WaitForSeconds(0.65f);
-        Sound_Manager_Script.instance.PlaySound(Sound_Manager_Script.instance.soundsList.room_portal_loop);
+        Sound_Manager_Script.instance.PlaySound(soundsList.room_portal_loop);
     }
 
     IEnumerator PlayPouchPickupSoundDelayed()
     {
         yield return new WaitForSeconds(1.0f);
 
-        Sound_Manager_Script.instance.PlaySound(Sound_Manager_Script.instance.soundsList.pouch_pickup_rattle);
+        Sound_Manager_Script.instance.PlaySound(soundsList.pouch_pickup_rattle);
     }
 
     /// <summary>
@@ -522,8 +522,8 @@ public class Room : MonoBehaviour
         GameController.SaveStats();
 
 
-        Sound_Manager_Script.instance.PlayMusic(Sound_Manager_Script.instance.soundsList.gameplayMusic);
-        Sound_Manager_Script.instance.StopSound(Sound_Manager_Script.instance.soundsList.room_portal_loop);
+        Sound_Manager_Script.instance.PlayMusic(soundsList.gameplayMusic);
+        Sound_Manager_Script.instance.StopSound(soundsList.room_portal_loop);
         GameStateManager.instance.SetState(GameStateManager.State.InGame);
         if (!testLevel)
         {

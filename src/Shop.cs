@@ -19,7 +19,9 @@ public enum CharacterType
     yb,
     chicken,
     femaleaviator,
-    butcher
+    butcher,
+    eldiablo,
+    hotpants
 };
 
 public enum CurrencyType
@@ -33,7 +35,27 @@ public enum PowerupType
     none,
     sparks,
     freeze,
-    turbo
+    turbo,
+    any,
+    artifact,
+    checkpointradiusincrease,
+    coins,
+    destroyer,
+    fuel,
+    godmode,
+    magnetism,
+    nocollisions,
+    speedboost,
+    timefast,
+    timeslow,
+    dailybonus
+};
+
+public enum ShopScreen
+{
+    powerup,
+    character,
+    world
 };
 
 public class IAPProduct
