@@ -35,7 +35,7 @@ public class Artifact : Collectables
     {
         print("Star Collected !!!");
 
-        Powerups_Controller.PowerupCollected(PowerupType.artifact);
+        Powerups_Controller.PowerupCollected(PowerupType.coins);
     }
 
     private void PerlinNoise()

@@ -627,6 +627,7 @@ public class MyMenuHandler : MonoBehaviour
         menuState = MenuState.Failure;
         currentActiveGroup = faliureGroup;
         faliureGroup.SetActive(true);
+        faliureGroup.GetComponentInChildren<Continue>(true).Init();
         StartCoroutine(FadePanel(faliureGroup.GetComponent<UIPanel>(), true, 1.5f));
         faliureGroup.transform.Find("Title/text").GetComponent<UILabel>().text = "LEVEL " + (LevelManager.instance.currentLevelIndex + 1).ToString();
         // A negative distance means no progress to show, so the bar is hidden.

@@ -853,6 +853,19 @@ public class PlayerController : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// Continue after a normal death (status 110): the ragdoll is turned off and blends back to the
+	/// saved pose, which ends in Revive; the witch, the collider and the trail come back.
+	/// </summary>
+	IEnumerator ContinueGameNormally()
+	{
+		DisableRagdoll();
+		witch.gameObject.SetActive(true);
+		sphereCollider.enabled = true;
+		trailVfx.gameObject.SetActive(true);
+		yield return StartCoroutine(RagdollToAnim());
+	}
+	
+	/// <summary>
 	/// God mode stops obstacle hits from killing the player during the sequence.
 	/// </summary>
 	public void StartWitchCaptureSequence()

@@ -38,6 +38,7 @@ public class Shop : MonoBehaviour {
 	
 	void Awake () {
 		LoadCharsFromTextFile ("CharTexts");
+		LoadPowerupsFromTextFile ("PowerupTexts");
 	}
 	void OnEnable () {
 		
