@@ -66,9 +66,10 @@ public static class Host
         foreach (Component c in target.GetComponents<Component>())
         {
             MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= (arg == null ? 0 : 1)
+                    && x.GetParameters().Length >= (arg == null ? 0 : 1));
             if (m == null) continue;
-            object[] args = arg == null ? null : new[] { Argument(arg, m.GetParameters()[0].ParameterType) };
+            object[] args = m.GetParameters().Select((p, i) => i == 0 && arg != null ? Argument(arg, p.ParameterType) : p.DefaultValue).ToArray();
             try { m.Invoke(c, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return "called " + c.GetType().Name + "." + method;

@@ -11,11 +11,11 @@ using El = ElementsGenerator.ElementType;
 public static class Scene
 {
     public const int PatchCount = 3;
-    public const float SplineSpeed = 10f;
+    const float SplineSpeed = 10f;
     static readonly string[] Difficulty = { "E", "M", "H" };
     static readonly CharacterType[] Characters =
         { CharacterType.nito, CharacterType.femaleaviator, CharacterType.yb, CharacterType.butcher, CharacterType.eldiablo, CharacterType.hotpants };
-    static GameObject prefabs;
+    static GameObject prefabs, props;
 
     // ---- helpers ----
     static GameObject Go(GameObject parent, string path, float x = 0f, float y = 0f, float z = 0f)
@@ -109,7 +109,7 @@ public static class Scene
         level.gameObject.AddComponent<NotificationsManager>();
         level.witchGroup = witch.gameObject;
         Player();
-        Props();
+        Props(); // before the menus, so that Tut1_Script finds its own "Stars" first
         SceneMenus.Build();
         level.roomGroup = RoomGroup(follow.transform);
 
@@ -463,10 +463,6 @@ public static class Scene
         return room.gameObject;
     }
 
-    // Inactive placeholders for the scenery and helper scripts, each with the children and values it reads: activate
-    // Props/<script name> to run one.
-    static GameObject props;
-
     // Props/<T>, inactive, with a blank mesh at each of the paths.
     static T Prop<T>(params string[] meshes) where T : Component
     {
@@ -476,6 +472,8 @@ public static class Scene
         return go.AddComponent<T>();
     }
 
+    // Inactive placeholders for the scenery and helper scripts, each with the children and values it reads: activate
+    // Props/<script name> to run one (Props/Barrel and Props/Laser for FloatingBarrel and LaserElement).
     static void Props()
     {
         props = new GameObject("Props");

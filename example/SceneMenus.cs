@@ -93,7 +93,7 @@ public static class SceneMenus
         menu.cheatMenuGroup = Go(root, "CheatMenu", false);
         SceneKit.Add<UIToggle>(menu.cheatMenuGroup, "CheatToggle");
         menu.allElementsInCheatMenu = Go(menu.cheatMenuGroup, "Elements", false);
-        Slider(menu.allElementsInCheatMenu, "Patch", 3, "1");
+        Slider(menu.allElementsInCheatMenu, "Patch", Scene.PatchCount, "1");
         Slider(menu.allElementsInCheatMenu, "Spline", 3, "EASY");
 
         menu.IAPScreen = Go(root, "FullGame", false);

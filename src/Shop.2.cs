@@ -39,6 +39,7 @@ public class Shop : MonoBehaviour {
 	void Awake () {
 		LoadCharsFromTextFile ("CharTexts");
 		LoadPowerupsFromTextFile ("PowerupTexts");
+		numScreens = screenTransforms.Length;
 	}
 	void OnEnable () {
 		
@@ -91,7 +92,7 @@ public class Shop : MonoBehaviour {
 	void Update () {
         // Polls the grid's centered child at most every CCITimerDelay seconds rather than every
         // frame.
-        if (CCITimer > Time.time)
+        if (Time.time > CCITimer)
         {
             string centeredObjName = screenTransforms[(int)currentScreen].Find("CharSelect/grid").GetComponent<UICenterOnChild>().centeredObject.name;
             // Grid children are named "char1", "char2" and so on, so stripping "char" and

@@ -20,12 +20,12 @@ public class UI2DSprite : UIWidget {
 public class UIButton : MonoBehaviour { }
 
 public class UISlider : MonoBehaviour {
-    public float value;
+    public float value { get; set; }
     public int numberOfSteps;
 }
 
 public class UIToggle : MonoBehaviour {
-    public bool value;
+    public bool value { get; set; }
 }
 
 public class UIPanel : MonoBehaviour {

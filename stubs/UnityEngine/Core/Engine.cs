@@ -27,6 +27,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (Component c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); invokes.Clear(); destroys.Clear();
             Time.Reset();
             Input.Reset();
