@@ -65,7 +65,7 @@ public static class Host
         if (target == null) throw new ArgumentException("no active object at " + path);
         foreach (Component c in target.GetComponents<Component>())
         {
-            MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= (arg == null ? 0 : 1)
                     && x.GetParameters().Length >= (arg == null ? 0 : 1));
             if (m == null) continue;

@@ -1,5 +1,5 @@
 // Scene 0, gameplay half: managers, camera, player and witch, the room, the track patches and splines, the element
-// generators with their prefabs, and inactive placeholders for the scenery scripts (under "Props"). The menus half is
+// generators with their prefabs, and placeholders for the scenery scripts (under "Props"). The menus half is
 // SceneMenus.Build(). Components are added in the order their Awake/Start need each other.
 using System;
 using System.Collections.Generic;
@@ -71,6 +71,9 @@ public static class Scene
     {
         prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
+        // The track's half-width: past half a star's reach (about 11), so that a star at the far edge is
+        // out of reach without magnetism.
+        LevelController.maxDistanceFromCenter = 6f;
 
         Root<GameController>("GameController");
         Root<Sound_Manager_Script>("SoundManager", s => s.clips = Enum.GetNames(typeof(soundsList)).Select(SceneKit.Clip).ToArray());
@@ -335,7 +338,7 @@ public static class Scene
         le.beam = Add<LineRenderer>(l, "beam");
         le.beam.sharedMaterial = SceneKit.Mat("beam");
         le.offshootbolts = Add<ParticleSystem>(l, "bolts").gameObject;
-        for (int i = -4; i <= 4; i++) Hit(Go(le.beam.gameObject, "hit" + (i + 4), 0f, i * 1.25f), 0.6f, "Laser");
+        for (int i = -4; i <= 4; i++) Hit(Go(le.beam.gameObject, "hit" + (i + 4), 0f, i * 1.75f), 0.6f, "Laser");
         return l;
     }
 
@@ -472,8 +475,10 @@ public static class Scene
         return go.AddComponent<T>();
     }
 
-    // Inactive placeholders for the scenery and helper scripts, each with the children and values it reads: activate
-    // Props/<script name> to run one (Props/Barrel and Props/Laser for FloatingBarrel and LaserElement).
+    // Placeholders for the scenery and helper scripts, each with the children and values it reads, made inactive and
+    // switched on at the end: they sit below the track's start (the ones with colliders apart), where the tower and
+    // catapult never face a player.
+    // Props/Tut1_Script stays off (the old tutorial moves Platform_End and resets the stars): activate it to run it.
     static void Props()
     {
         props = new GameObject("Props");
@@ -487,8 +492,9 @@ public static class Scene
         tower.homingFactor = 0.3f;
 
         Prop<Catapult>();
-        Stone<CatapultStone>(props).SetActive(false);
+        Stone<CatapultStone>(props).transform.localPosition = new Vector3(-30f, 0f, 0f);
         Catapult_new catapult = Prop<Catapult_new>("Catapult_Anim/root/rotatejoint/Chamcha");
+        catapult.transform.localPosition = new Vector3(-20f, 0f, 0f);
         catapult.stonePrefab = Stone<CatapultStone_new>(prefabs);
         catapult.transform.Find("Catapult_Anim").gameObject.AddComponent<Animator>().Play("downidle");
 
@@ -514,14 +520,14 @@ public static class Scene
         ElementMove em = Prop<ElementMove>("Element");
         em.start = Go(props, "ElementMoveStart").transform;
         em.end = Go(props, "ElementMoveEnd", 6f).transform;
-        em.pivot = Go(props, "ElementMovePivot", 0f, 0f, 3f).transform;
+        em.pivot = Go(props, "ElementMovePivot", 0f, 3f).transform;
         em.rotationAxis = Vector3.forward;
         em.lerpDuration = 2f;
         MyReticle reticle = Prop<MyReticle>("Laser");
         reticle.layerMask = 1 << 11;
         reticle.laser = reticle.transform.Find("Laser").gameObject;
-        Barrel(props).SetActive(false);
-        Laser(props).SetActive(false);
+        Barrel(props).transform.localPosition = new Vector3(-40f, 0f, 0f);
+        Laser(props).transform.localPosition = new Vector3(-50f, 0f, 0f);
 
         Tut1_Script tut = Prop<Tut1_Script>("ThumbsTappingGroup/ThumbsTapping/thumbPressed", "ThumbsTappingGroup/ThumbsTapping/thumbReleased",
             "ArrowGroup/arrow", "ThumbsUpDown/thumbUp", "ThumbsUpDown/thumbDown");
@@ -534,6 +540,7 @@ public static class Scene
         SceneKit.Set(pool, "gos", new[] { Mesh(prefabs, "Square").gameObject, Mesh(prefabs, "Sphere").gameObject });
         SceneKit.Set(pool, "numberstospawn", 20);
         Prop<CustomCamMovement>();
+        foreach (Transform t in props.transform) t.gameObject.SetActive(t.name != "Tut1_Script");
     }
 
     static GameObject Stone<T>(GameObject parent) where T : Component

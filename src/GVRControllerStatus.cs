@@ -44,9 +44,8 @@ public class GVRControllerStatus : MonoBehaviour {
 		{
 		// If the controller is connected, don't display the status message
 		case GvrConnectionState.Connected:
-			// This sets timeScale back to 1 every connected frame, overriding any other timeScale
-			// change.
-			Time.timeScale = 1;
+			// Time runs again once connected; a slowed scale (the time-slow powerup) is kept.
+			if (Time.timeScale == 0) Time.timeScale = 1;
 			statusText.enabled = false;
 			break;
 

@@ -57,6 +57,7 @@ public class LevelController : MonoBehaviour
         totalScore = 0;
         previousPatchesTotalDistance = 0f;
         missionCompleteSequencePlaying = false;
+        isTutorialEnabled = false;
         loadedFromMenu = false;
         // loadedFromMenu is true only when an object named GameController exists in the scene at
         // this point; otherwise it stays false after the reset above.

@@ -200,7 +200,7 @@ public class MyMenuHandler : MonoBehaviour
         }
     }
 
-    void SafeQuit () {
+    public void SafeQuit () {
         DisplayConfirmPopup("Are you sure you want to quit?", SafeQuitCallback);
     }
 

@@ -854,15 +854,16 @@ public class PlayerController : MonoBehaviour {
 	
 	/// <summary>
 	/// Continue after a normal death (status 110): the ragdoll is turned off and blends back to the
-	/// saved pose, which ends in Revive; the witch, the collider and the trail come back.
+	/// saved pose, which ends in Revive; the witch and the trail come back, and the collider once
+	/// Revive's god mode is on, so the obstacle still at the spot does not kill again.
 	/// </summary>
 	IEnumerator ContinueGameNormally()
 	{
 		DisableRagdoll();
 		witch.gameObject.SetActive(true);
-		sphereCollider.enabled = true;
 		trailVfx.gameObject.SetActive(true);
 		yield return StartCoroutine(RagdollToAnim());
+		sphereCollider.enabled = true;
 	}
 	
 	/// <summary>

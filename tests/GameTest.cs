@@ -15,6 +15,9 @@ public abstract class GameTest : IDisposable
     // A start of the game: a fresh world with scene 0 and the test's prefs file.
     protected void Start()
     {
+        // The statics a fresh process starts with, where the game keeps them across scene loads.
+        Room.sequenceFromStart = true;
+        GameController.cheatMode = false;
         UnityEngine.Random.InitState(7);
         Host.Start(prefs);
     }
