@@ -71,9 +71,6 @@ public static class Scene
     {
         prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
-        // The track's half-width: past half a star's reach (about 11), so that a star at the far edge is
-        // out of reach without magnetism.
-        LevelController.maxDistanceFromCenter = 6f;
 
         Root<GameController>("GameController");
         Root<Sound_Manager_Script>("SoundManager", s => s.clips = Enum.GetNames(typeof(soundsList)).Select(SceneKit.Clip).ToArray());
@@ -338,7 +335,7 @@ public static class Scene
         le.beam = Add<LineRenderer>(l, "beam");
         le.beam.sharedMaterial = SceneKit.Mat("beam");
         le.offshootbolts = Add<ParticleSystem>(l, "bolts").gameObject;
-        for (int i = -4; i <= 4; i++) Hit(Go(le.beam.gameObject, "hit" + (i + 4), 0f, i * 1.75f), 0.6f, "Laser");
+        for (int i = -4; i <= 4; i++) Hit(Go(le.beam.gameObject, "hit" + (i + 4), 0f, i * 1.25f), 0.6f, "Laser");
         return l;
     }
 

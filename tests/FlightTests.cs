@@ -117,7 +117,7 @@ public class FlightTests : GameTest
     }
 
     [Fact]
-    public void StarsFlownIntoAreCollectedAndMagnetismReachesTheFarEdge()
+    public void StarsFlownIntoAreCollectedAndMagnetismReachesFarther()
     {
         Fly(2, new El[0]);
         GameObject star = Elements.tutorialGenerator.go;
@@ -127,13 +127,14 @@ public class FlightTests : GameTest
         Assert.Equal(10 + (int)LevelController.distanceTravelled, LevelController.totalScore);
 
         Run("look -90 0", "seconds 2");
-        GameObject missed = Place(star, 30f, W);
+        // 16 units from the player at the left edge: past a star's reach of about 11.
+        GameObject missed = Place(star, 30f, 3f * W);
         Run("seconds 4");
         Assert.Equal(1, LevelController.starsCollected);
         Object.DestroyImmediate(missed);
 
         Run("key Alpha1");
-        Place(star, 30f, W);
+        Place(star, 30f, 3f * W);
         Run("seconds 1");
         Assert.Equal(2, LevelController.starsCollected);
     }
