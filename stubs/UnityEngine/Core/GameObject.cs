@@ -130,11 +130,5 @@ namespace UnityEngine
                 if (go.name == name && !go.destroyed && go.activeInHierarchy) return go;
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.objects.FirstOrDefault(go => go.tag == tag && !go.destroyed && go.activeInHierarchy);
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 }

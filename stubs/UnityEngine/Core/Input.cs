@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input (the Unity engine can't be had here): keys, mouse buttons, mouse position,
-// axes and touches are state the host sets; a "down" lasts one frame.
+// axes and touches rest (the start has neither); a key press lasts one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,49 +18,31 @@ namespace UnityEngine
         public Vector2 position, deltaPosition;
         public float deltaTime;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly List<Touch> touches = new List<Touch>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
         public static bool backButtonLeavesApp;
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static int touchCount { get { return touches.Count; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
+        // The start has no axes and no touch screen: axes rest at 0 and there are no touches.
+        public static float GetAxis(string axisName) { return 0f; }
+        public static int touchCount { get { return 0; } }
+        public static Touch GetTouch(int index) { throw new System.ArgumentOutOfRangeException("index"); }
 
-        // The host's side: press a key (or mouse button) for the next frame, hold or release it, set an axis or touches.
-        public static void Press(KeyCode key) { down.Add(key); held.Add(key); up.Add(key); pressedOnly.Add(key); }
-        public static void Hold(KeyCode key, bool isHeld)
-        {
-            if (isHeld && held.Add(key)) down.Add(key);
-            if (!isHeld && held.Remove(key)) up.Add(key);
-        }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        public static void SetTouches(params Touch[] current) { touches.Clear(); touches.AddRange(current); }
+        // The host's side: press a key (or mouse button) for the next frame.
+        public static void Press(KeyCode key) { down.Add(key); held.Add(key); }
 
-        static readonly HashSet<KeyCode> pressedOnly = new HashSet<KeyCode>();
-
-        internal static void EndFrame()
-        {
-            down.Clear(); up.Clear();
-            foreach (KeyCode k in pressedOnly) held.Remove(k);
-            pressedOnly.Clear();
-        }
+        internal static void EndFrame() { down.Clear(); held.Clear(); }
 
         internal static void Reset()
         {
-            EndFrame(); held.Clear(); axes.Clear(); touches.Clear();
+            EndFrame();
             mousePosition = Vector3.zero;
         }
     }

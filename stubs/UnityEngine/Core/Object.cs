@@ -16,7 +16,6 @@ namespace UnityEngine
         string ownName = "";
 
         public virtual string name { get { return ownName; } set { ownName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }

@@ -6,29 +6,20 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class PhysicMaterial : Object { }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public bool useGravity = true, isKinematic;
         public float mass = 1f, drag, angularDrag = 0.05f;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
+        // A force over one physics step.
+        public void AddForce(Vector3 force)
         {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime;
         }
     }
 
@@ -58,8 +49,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit
@@ -73,7 +62,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        public const int DefaultRaycastLayers = ~(1 << 2);
         static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
 
         internal static void Reset() { touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
@@ -104,9 +92,8 @@ namespace UnityEngine
                         if (trigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
                         else if (ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)
                         {
-                            Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-                            Send(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = rel });
-                            Send(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -rel });
+                            Send(a, "OnCollisionEnter", new Collision { collider = b });
+                            Send(b, "OnCollisionEnter", new Collision { collider = a });
                         }
                     }
                     else if (trigger) { Send(a, "OnTriggerStay", b); Send(b, "OnTriggerStay", a); }
@@ -129,7 +116,7 @@ namespace UnityEngine
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
             Vector3 d = direction.normalized;

@@ -22,11 +22,6 @@ namespace UnityEngine {
         }
         public int length => k.Length;
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) {
-            float s = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-        }
-
         public float Evaluate(float time) {
             int n = k.Length;
             if (n == 0) return 0f;

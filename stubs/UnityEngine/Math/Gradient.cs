@@ -19,18 +19,11 @@ namespace UnityEngine {
         GradientColorKey[] cKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         GradientAlphaKey[] aKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public GradientColorKey[] colorKeys {
-            get => (GradientColorKey[])cKeys.Clone();
-            set { cKeys = (GradientColorKey[])value.Clone(); Array.Sort(cKeys, (p, q) => p.time.CompareTo(q.time)); }
-        }
-        public GradientAlphaKey[] alphaKeys {
-            get => (GradientAlphaKey[])aKeys.Clone();
-            set { aKeys = (GradientAlphaKey[])value.Clone(); Array.Sort(aKeys, (p, q) => p.time.CompareTo(q.time)); }
-        }
-
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
+            cKeys = (GradientColorKey[])colorKeys.Clone();
+            Array.Sort(cKeys, (p, q) => p.time.CompareTo(q.time));
+            aKeys = (GradientAlphaKey[])alphaKeys.Clone();
+            Array.Sort(aKeys, (p, q) => p.time.CompareTo(q.time));
         }
 
         public Color Evaluate(float time) {

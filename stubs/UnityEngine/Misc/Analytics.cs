@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Analytics {
-    public enum AnalyticsResult { Ok }
-
     public static class Analytics {
         public static readonly List<(string name, IDictionary<string, object> data)> Events = new List<(string, IDictionary<string, object>)>();
 
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) {
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) {
             Events.Add((customEventName, eventData));
             Debug.Log("Analytics " + customEventName + ": " + string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value)));
-            return AnalyticsResult.Ok;
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace UnityEngine {
     public class Camera : Behaviour {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f;
         public int cullingMask = -1;
         float? aspectSet;
         public float aspect { get => aspectSet ?? (float)Screen.width / Screen.height; set => aspectSet = value; }

@@ -9,6 +9,5 @@ namespace UnityEngine {
         Color32[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color32[width * height]; }
         public Color32[] GetPixels32() => (Color32[])pixels.Clone();
-        public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
     }
 }
