@@ -53,6 +53,10 @@ public static class Host
                 GvrControllerInput.Orientation = Quaternion.Euler(float.Parse(w[2], Inv), float.Parse(w[1], Inv), 0f);
                 return null;
             case "call": return Call(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+            case "controller":
+                GvrControllerInput.State = (GvrConnectionState)Enum.Parse(typeof(GvrConnectionState), w[1], true);
+                GvrControllerInput.ErrorDetails = w.Length > 2 ? string.Join(" ", w.Skip(2)) : "";
+                return null;
             case "status": return Status();
             default: throw new ArgumentException("unknown command: " + w[0]);
         }
@@ -86,6 +90,7 @@ public static class Host
             if (type == typeof(Transform)) return go.transform;
             if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
         }
+        else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) throw new ArgumentException("no active object at " + arg);
         if (type == typeof(string)) return arg;
         if (type.IsEnum) return Enum.Parse(type, arg, true);
         return Convert.ChangeType(arg, type, Inv);

@@ -473,8 +473,7 @@ public static class Scene
     }
 
     // Placeholders for the scenery and helper scripts, each with the children and values it reads, made inactive and
-    // switched on at the end: they sit below the track's start (the ones with colliders apart), where the tower and
-    // catapult never face a player.
+    // switched on at the end: they sit below the track's start (the ones with colliders apart).
     // Props/Tut1_Script stays off (the old tutorial moves Platform_End and resets the stars): activate it to run it.
     static void Props()
     {
@@ -491,9 +490,16 @@ public static class Scene
         Prop<Catapult>();
         Stone<CatapultStone>(props).transform.localPosition = new Vector3(-30f, 0f, 0f);
         Catapult_new catapult = Prop<Catapult_new>("Catapult_Anim/root/rotatejoint/Chamcha");
-        catapult.transform.localPosition = new Vector3(-20f, 0f, 0f);
         catapult.stonePrefab = Stone<CatapultStone_new>(prefabs);
         catapult.transform.Find("Catapult_Anim").gameObject.AddComponent<Animator>().Play("downidle");
+        // The tower and the catapult stand in the third patch, beside its splines, facing the oncoming player.
+        Transform patch = prefabs.transform.Find("Patch_3");
+        foreach (Component c in new Component[] { tower, catapult })
+        {
+            c.transform.SetParent(patch, false);
+            c.transform.localPosition = new Vector3(c == tower ? 45f : -45f, 0f, c == tower ? 250f : 300f);
+            c.gameObject.SetActive(true);
+        }
 
         Prop<Zeppelin>("Visual_Group/Zeppelin/Rotor", "Path/p1", "Path/p2", "Path/p3", "Path/p4");
         Prop<Windmill>("Blades").minMaxSpeed = new Vector2(20f, 40f);

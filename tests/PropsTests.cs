@@ -23,7 +23,6 @@ public class PropsTests : GameTest
         Run("frames 2");
         Assert.False(status.statusText.enabled);
         Assert.False(status.fps.enabled);
-        GvrControllerInput.ErrorDetails = "no service";
         var messages = new Dictionary<GvrConnectionState, string>
         {
             { GvrConnectionState.Disconnected, "Waiting for controller..." }, { GvrConnectionState.Scanning, "Scanning for controller..." },
@@ -31,7 +30,7 @@ public class PropsTests : GameTest
         };
         foreach (var m in messages)
         {
-            GvrControllerInput.State = m.Key;
+            Run("controller " + m.Key + " no service");
             float time = Time.time;
             Run("frames 5");
             Assert.True(status.statusText.enabled);
@@ -39,8 +38,7 @@ public class PropsTests : GameTest
             Assert.Equal(0f, Time.timeScale);
             Assert.True(Time.time - time < 0.02f);
         }
-        GvrControllerInput.State = GvrConnectionState.Connected;
-        Run("frames 2");
+        Run("controller Connected", "frames 2");
         Assert.False(status.statusText.enabled);
         Assert.Equal(1f, Time.timeScale);
         Run("key Escape");
@@ -58,57 +56,74 @@ public class PropsTests : GameTest
         Assert.Equal("FPS\n60.00", Find<GUIText>("ControllerStatus/FramesPerSecond").text);
     }
 
+    // Level 19 (the third patch, with the tower and the catapult beside its splines) started, the room skipped, in god
+    // mode so that no bird ends the flight.
+    void FlyThirdPatch()
+    {
+        Run("call Menus CheatFullGame", "key Return", "frames 2", "call Menus SelectLevel Menus/LevelSelect/18", "frames 30", "tap");
+        for (int i = 0; i < 60 && !Status().StartsWith("state=InGame"); i++) Run("frames 1");
+        Assert.StartsWith("state=InGame menu=Game level=19", Status());
+        Powerups_Controller.godMode = true;
+        Run("frames 1");
+    }
+
     [Fact]
     public void TowerFiresBurstsOfThreeHomingArrowsAtAnOncomingPlayerThatBlowUpPastHim()
     {
-        Fly();
-        Transform player = LevelController.playerTransform, tower = Prop("Tower"), arrows = tower.Find("ArrowsGroup");
-        tower.position = player.position + new Vector3(40f, -40f, -150f);
-        Run("seconds 1");
-        Assert.Equal(0, arrows.childCount);
-
-        tower.position = player.position + new Vector3(40f, -40f, 220f);
+        FlyThirdPatch();
+        Transform player = LevelController.playerTransform, tower = GameObject.Find("Patch_3(Clone)/Tower").transform, arrows = tower.Find("ArrowsGroup");
         var fired = new List<(Transform arrow, float time)>();
         float start = Time.time;
-        while (fired.Count < 4)
+        void Step()
         {
             Run("frames 1");
             foreach (Transform a in arrows) if (!fired.Exists(f => f.arrow == a)) fired.Add((a, Time.time - start));
+        }
+        for (int i = 0; i < 600 && fired.Count < 4; i++)
+        {
+            Step();
             if (fired.Count == 1 && Time.time - start < 0.5f)
                 Assert.True(Vector3.Angle(fired[0].arrow.GetComponent<Rigidbody>().velocity, player.position - fired[0].arrow.position) < 3f);
         }
         Assert.True(fired[2].time < 0.75f);
         Assert.True(fired[3].time > 2.5f);
         Transform first = fired[0].arrow;
-        while (first != null) Run("frames 1");
+        for (int i = 0; i < 600 && first != null; i++) Step();
         Assert.NotNull(GameObject.Find("ArrowExplosion(Clone)"));
         Assert.EndsWith("over=False", Status());
+
+        // Behind the player it holds fire.
+        tower.position = player.position + new Vector3(40f, -40f, -150f);
+        int count = fired.Count;
+        for (int i = 0; i < 240; i++) Step();
+        Assert.Equal(count, fired.Count);
     }
 
     [Fact]
     public void CatapultLobsAHomingStoneAtAnOncomingPlayerThatBlowsUpPastHim()
     {
-        Fly();
+        FlyThirdPatch();
         Assert.Null(GameObject.Find("Props/Catapult"));
-        Transform player = LevelController.playerTransform, catapult = Prop("Catapult_new");
+        Transform player = LevelController.playerTransform, catapult = GameObject.Find("Patch_3(Clone)/Catapult_new").transform;
         Transform cup = catapult.Find("Catapult_Anim/root/rotatejoint/Chamcha");
         Transform stone = cup.GetChild(0);
-        catapult.position = player.position + new Vector3(-60f, -40f, -150f);
-        Run("seconds 1");
-        Assert.Equal(cup, stone.parent);
-
-        catapult.position = player.position + new Vector3(-60f, -40f, 330f);
-        while (stone.parent == cup) Run("frames 1");
+        for (int i = 0; i < 600 && stone.parent == cup; i++) Run("frames 1");
         Assert.True(catapult.Find("Catapult_Anim").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("fire"));
         Assert.Null(stone.parent);
         Assert.NotNull(GameObject.Find("NonUIHUDGroup/ExtraHUDItems/Catapult_Arrow_Group"));
         Run("frames 30");
         Assert.True(Vector3.Angle(stone.GetComponent<Rigidbody>().velocity, player.position - stone.position) < 3f);
         Assert.NotEqual(stone, cup.GetChild(0));
-        while (stone != null) Run("frames 1");
+        for (int i = 0; i < 600 && stone != null; i++) Run("frames 1");
         Assert.NotNull(GameObject.Find("StoneExplosion(Clone)"));
         Assert.Null(GameObject.Find("NonUIHUDGroup/ExtraHUDItems/Catapult_Arrow_Group"));
         Assert.EndsWith("over=False", Status());
+
+        // Behind the player it keeps its next stone.
+        catapult.position = player.position + new Vector3(-60f, -40f, -150f);
+        stone = cup.GetChild(0);
+        Run("seconds 5");
+        Assert.Equal(cup, stone.parent);
     }
 
     [Fact]

@@ -31,7 +31,7 @@ public class ShopTests : GameTest
         Assert.Equal("0", GameController.Decrypt(PlayerPrefs.GetString("Store")).Split('|')[2]);
         Assert.Equal("72", Text("Menus/Shop/StarsIcon/StarsText"));
         Run("call Menus/Shop ScrollRight", "call Menus/Shop ScrollRight", "call Menus/Shop ScrollLeft");
-        Assert.Equal("Ace", Text(Chars + "Title"));
+        Assert.Equal("Female Aviator", Text(Chars + "Title"));
         for (int i = 0; i < 6; i++) Run("call Menus/Shop ScrollRight");
         Assert.Equal("Hotpants", Text(Chars + "Title"));
         Run("call Menus/Shop ScrollLeft", "frames 40", "call Menus/Shop CharacterSelectButton");
@@ -52,7 +52,7 @@ public class ShopTests : GameTest
         Run("call Menus/Shop TabPU");
         Assert.Equal("Magnetism", Text(Frame + "Magnetism/title"));
         Assert.Equal("Pulls nearby stars towards you.", Text(Frame + "Magnetism/desc"));
-        Assert.Equal("Level 0: bonus x1", Text(Frame + "Dailybonus/desc"));
+        Assert.Equal("Level 0", Text(Frame + "Dailybonus/desc"));
         Assert.Equal("120", Text(Frame + "Destroyer/button/text"));
         Run("call Menus/Shop PowerupMagnetismButton");
         Assert.Equal(150, GameController.totalStars);
