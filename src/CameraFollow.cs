@@ -93,9 +93,9 @@ public class CameraFollow : MonoBehaviour
             // Divided by timeScale so smoothing keeps its real-time pace in slow motion.
             xAngle = Mathf.Lerp(xAngle, newxAngle, Time.deltaTime * upDownLerpSpeed / LevelController.timeScale);
 
-            // When the gap exceeds 90 degrees, yAngle jumps by 360 toward the other side so the
+            // When the gap exceeds 180 degrees, yAngle jumps by 360 toward the other side so the
             // lerp takes the short way around the ±180 seam instead of spinning.
-            if (Mathf.Abs(yAngle - MyMath.NormalizedAngle(followTarget.localEulerAngles.y)) > 90) // makes both side movement balanced
+            if (Mathf.Abs(yAngle - MyMath.NormalizedAngle(followTarget.localEulerAngles.y)) > 180) // makes both side movement balanced
             {
                 yAngle = yAngle + Mathf.Sign(yAngle) * -360;
             }

@@ -145,9 +145,8 @@ public class CatapultStone_new : MonoBehaviour {
 
 		// Detach from the catapult arm so the arm's animation no longer moves the stone.
 		myTransform.parent = null;
-		// timeRemainingToHit still holds its old value here (2.3 on a fresh stone), since it is
-		// reassigned just below.
-		fireToPosition = LevelController.playerTransform.position + LevelController.playerTransform.GetComponent<Rigidbody>().velocity * timeRemainingToHit;
+		// Aimed where the player will be after this flight's time.
+		fireToPosition = LevelController.playerTransform.position + LevelController.playerTransform.GetComponent<Rigidbody>().velocity * standardTimeToHit;
 		// Constant velocity that covers the gap in standardTimeToHit: 460 units over 2.3 s gives
 		// 200 units per second.
 		GetComponent<Rigidbody>().velocity = (fireToPosition - myTransform.position)/standardTimeToHit;

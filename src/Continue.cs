@@ -73,11 +73,13 @@ public class Continue : MonoBehaviour
         {
             if (showButtons[0])
             {
+                adButton.SetActive(true);
                 starsButton.SetActive(false);
                 adButton.transform.localPosition = new Vector3(0, adButton.transform.localPosition.y, adButton.transform.localPosition.z);
             }
             else if (showButtons[1])
             {
+                starsButton.SetActive(true);
                 adButton.SetActive(false);
                 starsButton.transform.localPosition = new Vector3(0, starsButton.transform.localPosition.y, starsButton.transform.localPosition.z);
             }

@@ -117,6 +117,7 @@ public class CrossSection : MonoBehaviour
     {
         // Captured once, so children added later are not counter-rotated.
         Transform[] children = GetComponentsInChildren<Transform>();
+        Quaternion[] childRotations = System.Array.ConvertAll(children, c => c.rotation);
 
         // Picks a random spin direction once per run.
         Vector3 rotAxis = (UnityEngine.Random.value > 0.5f ? transform.forward : -transform.forward);
@@ -135,13 +136,13 @@ public class CrossSection : MonoBehaviour
                         continue;
                     }
                 timeElapsed +=Time.deltaTime;
-                transform.Rotate(rotAxis * speed * Time.deltaTime);
+                transform.Rotate(rotAxis, speed * Time.deltaTime, Space.World);
                 for (int i = 0; i < children.Length; i++)
                 {
-                    // Resetting local rotation each frame makes every child keep its initial
+                    // Resetting the world rotation each frame makes every child keep its initial
                     // orientation while the whole group spins.
                     if (children[i] != null && children[i] != transform)
-                        children[i].localRotation = Quaternion.identity;
+                        children[i].rotation = childRotations[i];
                 }
                 yield return null;
             }

@@ -81,7 +81,7 @@ public class DailyBonusScreen : MonoBehaviour {
 		
 		for(ix = dayIndex; ix < 5; ++ix) {
 			transform.Find("DayGroup"+(ix+1)+"/Tick").GetComponent<UITexture>().color = new Color(1, 1, 1, 0);
-			transform.Find("DayGroup"+(ix+1)+"/DayTitle").GetComponent<UILabel>().color = new Color(0, 228, 249, 255);
+			transform.Find("DayGroup"+(ix+1)+"/DayTitle").GetComponent<UILabel>().color = new Color32(0, 228, 249, 255);
 			transform.Find("DayGroup"+(ix+1)+"/Today").GetComponent<UILabel>().color = new Color(1, 1, 1, 0);
 			if(ix < 4) {
 				transform.Find("DayGroup"+(ix+1)+"/bgnormal").GetComponent<UITexture>().color = new Color(1, 1, 1, 1);

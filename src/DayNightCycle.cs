@@ -69,9 +69,9 @@ public class DayNightCycle : MonoBehaviour {
 		int patchIndex = 0;
 		int timeSetIndex = 1;
 		
-		// The arguments are passed as (patch, time), so this editor preset applies time 0 of patch
-		// 1.
-		ApplyTimeSettings(timeSetIndex, patchIndex);
+		// The arguments are passed as (patch, time), so this editor preset applies time 1 of patch
+		// 0.
+		ApplyTimeSettings(patchIndex, timeSetIndex);
 		
 		print("Time settings applied");
 	}

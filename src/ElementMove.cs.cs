@@ -46,14 +46,14 @@ public class ElementMove : MonoBehaviour
     {
         var duration = lerpDuration;
         var timeElapsed = 0.0f;
-        // A single pass never sets t to exactly 1, so the object stops just short of end unless
-        // the last frame lands on it.
+        // The loop never sets t to exactly 1, so the object is put on end once it is done.
         while (timeElapsed < duration)
         {
             transform.position = Vector3.Lerp(start.position, end.position, timeElapsed / duration);
             timeElapsed += Time.deltaTime;
             yield return null;
         }
+        transform.position = end.position;
     }
 
     IEnumerator PingPongStartToEnd()
@@ -87,8 +87,12 @@ public class ElementMove : MonoBehaviour
             var duration = lerpDuration;
             var timeElapsed = 0.0f;
             // One full turn per lerpDuration; for example a duration of 4 gives 90 degrees per
-            // second. A zero duration gives an infinite speed.
+            // second. A zero duration turns nothing and waits a frame, so the loop never hangs.
             var speed = 360.0f / duration;
+            if (duration <= 0f)
+            {
+                yield return null;
+            }
             while (timeElapsed < duration)
             {
                 timeElapsed += Time.deltaTime;

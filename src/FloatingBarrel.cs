@@ -77,6 +77,11 @@ public class FloatingBarrel : MonoBehaviour {
         isCooling = false;
     }
 
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= LevelWasLoaded;
+    }
+
     void LevelWasLoaded(Scene scene, LoadSceneMode mode)
     {
         isCooling = false;
@@ -103,12 +108,13 @@ public class FloatingBarrel : MonoBehaviour {
 
         float timeElapsed = 0;
 
-        // Grows from zero to the original scale over 0.5 s; it may end just short of full scale.
+        // Grows from zero to the original scale over 0.5 s, then is set to full scale.
         while (timeElapsed < lerpTime)
         {
             mesh.transform.localScale = Vector3.Lerp(Vector3.zero, originalScale, timeElapsed / lerpTime);
             timeElapsed += Time.deltaTime;
             yield return null;
         }
+        mesh.transform.localScale = originalScale;
     }
 }

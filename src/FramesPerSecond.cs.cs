@@ -32,8 +32,9 @@ public class FramesPerSecond : MonoBehaviour
     void Update()
     {
         timeLeft -= Time.deltaTime;
-        // Uses instantaneous frame rate scaled by timeScale, so slow motion reads lower.
-        accum += Time.timeScale / Time.deltaTime;
+        // The real frame rate, from the unscaled frame time, so a frozen game (timeScale 0) adds no
+        // NaN.
+        accum += 1f / Time.unscaledDeltaTime;
         ++frames;
 
         // Reports the average of the per-frame rates over each half-second window.

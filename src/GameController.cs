@@ -161,8 +161,8 @@ public class GameController : MonoBehaviour
             characterRentedTime[i] = 0;
         }
 
-        // Character 2 starts owned, while selectedCharacter starts at 0.
-        isCharacterBought[2] = true;    // the default character is bought by default
+        // The default character, selectedCharacter 0, starts owned.
+        isCharacterBought[0] = true;    // the default character is bought by default
         selectedCharacter       = 0;
 
         lastCharacterRentPopupTime = 0;
@@ -640,9 +640,8 @@ public class GameController : MonoBehaviour
         if (stars > starsScoredInLevel[completedLevel])
         {
             int currentStars = GetTotalStars();
-            // Adds the full new star count to the total, not just the gain over the previous best
-            // for this level.
-            int newStars = currentStars + stars;
+            // Only the gain over the previous best for this level is added to the total.
+            int newStars = currentStars - starsScoredInLevel[completedLevel] + stars;
             // Throws if no NotificationsManager is in the scene.
             FindObjectOfType<NotificationsManager>().updateUnseenCharacters(currentStars, newStars);
 

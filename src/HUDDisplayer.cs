@@ -121,7 +121,10 @@ public class HUDDisplayer : MonoBehaviour
             return;
 
         patternName.text = text;
-        StartCoroutine(LabelDisplayAndFade(patternName));
+        // Started by name so that a new name ends the earlier fade, and shown white again.
+        StopCoroutine("LabelDisplayAndFade");
+        patternName.color = Color.white;
+        StartCoroutine("LabelDisplayAndFade", patternName);
     }
 
     // stars

@@ -92,9 +92,9 @@ public class LaserElement : MonoBehaviour
             beam.SetPosition(1, end.position);
 
             // sharedMaterial is changed here, so every laser using this material scrolls together.
-            // The offset advances again for each active laser every frame.
+            // The offset follows the time, so it scrolls at one speed however many lasers are open.
             beam.sharedMaterial.mainTextureScale = new Vector2(1f, 1f);
-            beam.sharedMaterial.mainTextureOffset -= new Vector2(Time.deltaTime * beamSpeed, 0f);
+            beam.sharedMaterial.mainTextureOffset = new Vector2(-Time.time * beamSpeed, 0f);
         }
     }
 

@@ -55,9 +55,12 @@ public class LaserGenerator : Generator
             Vector3 eulerAngles = handle.root.rotation.eulerAngles + Vector3.forward * offset;
             go.rotation = Quaternion.Euler(eulerAngles);
 
+            // Each copy is made from the one before it, which holds no copy, so there are three beams.
+            GameObject beam = go.gameObject;
             for (int i = 0; i < 2; i++)
             {
-                GameObject clone = Instantiate(go.gameObject, go);
+                GameObject clone = Instantiate(beam, go);
+                beam = clone;
                 clone.transform.localPosition = Vector3.zero;
                 eulerAngles = handle.root.root.eulerAngles + Vector3.forward * ( offset + 30 * (i+1));
                 clone.transform.rotation = Quaternion.Euler(eulerAngles);

@@ -34,6 +34,10 @@ public class LevelController : MonoBehaviour
     public static PlayerCharacter selectedCharacter;
     public Transform currentPlayerFBXRoot;
     public static bool newHighscore;
+    // What this run has already added to the saved totals, so a death after a continue adds only
+    // the rest.
+    static int starsAddedToTotals;
+    static int distanceAddedToTotals;
 
     /// <summary>
     /// Statics outlive a scene reload, and every menu, restart and next-level path reloads the
@@ -55,6 +59,8 @@ public class LevelController : MonoBehaviour
         starsCollected = 0;
         distanceTravelled = 0f;
         totalScore = 0;
+        starsAddedToTotals = 0;
+        distanceAddedToTotals = 0;
         previousPatchesTotalDistance = 0f;
         missionCompleteSequencePlaying = false;
         isTutorialEnabled = false;
@@ -170,8 +176,8 @@ public class LevelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Stars and distance are added to the totals on every call, so each run must call this once; a
-    /// second call counts the run twice.
+    /// Adds the run's stars and distance to the totals; a second call in the same run, after a
+    /// continue, adds only what was gained since the first.
     /// </summary>
     public static void LevelFinished()
     {
@@ -187,8 +193,10 @@ public class LevelController : MonoBehaviour
                 newHighscore = true;
             }
         }
-		GameController.totalStars += starsCollected;
-        GameController.totalDistance += (int)distanceTravelled;
+		GameController.totalStars += starsCollected - starsAddedToTotals;
+        GameController.totalDistance += (int)distanceTravelled - distanceAddedToTotals;
+        starsAddedToTotals = starsCollected;
+        distanceAddedToTotals = (int)distanceTravelled;
 		GameController.LevelFailed ();
         GameController.SavePrefs();
     }
@@ -216,7 +224,8 @@ public class LevelController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reviving clears gameOver, but the totals already added by LevelFinished are kept.
+	/// Reviving clears gameOver; the totals already added by LevelFinished are kept, and a later
+	/// death adds only the rest.
 	/// </summary>
 	public static void ContinueGame(){
         GameStateManager.instance.SetState(GameStateManager.State.InGame);

@@ -342,6 +342,7 @@ public class MyMenuHandler : MonoBehaviour
     /// </summary>
     public void ShopButton()
     {
+        shopButtonOnDeathScreen = menuState == MenuState.Failure;
         menuState = MenuState.CharacterSelect;
         Sound_Manager_Script.instance.PlaySound (soundsList.buttonTap, false);
         shopGroup.SetActive(true);
@@ -362,6 +363,7 @@ public class MyMenuHandler : MonoBehaviour
         currentActiveGroup = previousActiveGroup;
         if (shopButtonOnDeathScreen) {
             shopButtonOnDeathScreen = false;
+            menuState = MenuState.Failure;
         }
     }
 
@@ -420,6 +422,7 @@ public class MyMenuHandler : MonoBehaviour
         if(HUDGroup != null) {
             HUDGroup.SetActive(true);
         }
+        currentActiveGroup = HUDGroup;
     }
 
     public void SoundChanged()

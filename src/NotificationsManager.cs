@@ -8,8 +8,7 @@ public class NotificationsManager : MonoBehaviour {
     private List<int> priceList;
 	
 	/// <summary>
-	/// Adds at most one per call: the loop breaks at the first newly affordable price in file
-	/// order.
+	/// Adds one for each price that the new star count reaches and the old did not.
 	/// </summary>
 	public void updateUnseenCharacters(int oldStars, int newStars) {
         SetPriceList();
@@ -19,7 +18,6 @@ public class NotificationsManager : MonoBehaviour {
                 //Could unlock that item
                 if(newStars >= priceList[i]) {
                     GameController.unseenCharacters++;
-                    break;
                 }
             }
         }

@@ -407,10 +407,10 @@ public class PlayerController : MonoBehaviour {
 		currentSPOffset.localPosition = currentSPWantedChild.localPosition + new Vector3(0, finalPosOffset * 2, finalPosOffset); 
 		currentSPOffset.transform.localEulerAngles = currentSP.localEulerAngles;
 		
-		myTransform.localEulerAngles = new Vector3(Mathf.Clamp(MyMath.NormalizedAngle(myTransform.localEulerAngles.x),
-               upAngleLimit, diveDownAngleLimit), myTransform.localEulerAngles.y, 0f);
 		rb.position = currentSPChild.position;
         myTransform.localEulerAngles = currentSP.localEulerAngles;
+		myTransform.localEulerAngles = new Vector3(Mathf.Clamp(MyMath.NormalizedAngle(myTransform.localEulerAngles.x),
+               upAngleLimit, diveDownAngleLimit), myTransform.localEulerAngles.y, 0f);
 
 		// splineLerp is exactly 0 only on the first step of each spline, so the camera yaw is
 		// reset once per patch.

@@ -104,13 +104,28 @@ public class Powerups_Controller : MonoBehaviour
 
     public static void PowerupCollected(PowerupType powerupType)
     {
+        // A new pickup ends the running powerup first, so its effect, loop sound, VFX and blinking
+        // do not outlast it; a second time slow keeps the time slowed once and restarts its timer.
+        if (powerupType != PowerupType.coins && currentPUCollected != PowerupType.none)
+        {
+            if (powerupType == PowerupType.timeslow && currentPUCollected == PowerupType.timeslow)
+            {
+                startBlinking = false;
+            }
+            else
+            {
+                instance.DisablePowerup();
+            }
+        }
+
         if (powerupType == PowerupType.timeslow)
         {
             // Lerps both timeScale and fixedDeltaTime down together so physics steps stay in
             // proportion to game time; e.g. 1 and 0.02 become 0.25 and 0.005.
-            instance.StartCoroutine(instance.ScaleTime(Time.timeScale / slowTimeFactor, Time.fixedDeltaTime / slowTimeFactor));
-            // Overwrites any running timer; a new pickup replaces the previous one's remaining
-            // time without calling DisablePowerup on it.
+            if (currentPUCollected != PowerupType.timeslow)
+            {
+                instance.StartCoroutine(instance.ScaleTime(Time.timeScale / slowTimeFactor, Time.fixedDeltaTime / slowTimeFactor));
+            }
             powerupTime = timeslowTimes[powerupsLevels[3]];
         }
         else if (powerupType == PowerupType.magnetism)
@@ -127,7 +142,8 @@ public class Powerups_Controller : MonoBehaviour
         else if (powerupType == PowerupType.destroyer)
         {
             destroyerEnabled = true;
-            // Destroyer also turns on god mode, and its expiry turns both off.
+            // Destroyer also turns on god mode, and its expiry turns both off (god mode stays on
+            // when set in the options menu).
             SetGodMode(true);
             powerupTime = destroyerTimes[powerupsLevels[1]];
         }
@@ -298,6 +314,7 @@ public class Powerups_Controller : MonoBehaviour
 
     private static void SetGodMode(bool enabled)
     {
-        godMode = enabled;
+        // God mode set in the options menu stays on when a powerup's god mode ends.
+        godMode = enabled || godModeFromOptionsMenu;
     }
 }

@@ -512,6 +512,11 @@ public class Room : MonoBehaviour
     /// </summary>
     void GotoGameMode()
     {
+        // A skip after state 55 comes before state 95 removes the unparented portal particles.
+        if (portalCreationParticlesTransform)
+        {
+            Destroy(portalCreationParticlesTransform.gameObject);
+        }
         LevelController.gamePaused = false;
         LevelController.playerTransform.gameObject.SetActive(true);
         LevelController.witchTransform.gameObject.SetActive(true);

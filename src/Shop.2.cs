@@ -94,7 +94,7 @@ public class Shop : MonoBehaviour {
         // frame.
         if (Time.time > CCITimer)
         {
-            string centeredObjName = screenTransforms[(int)currentScreen].Find("CharSelect/grid").GetComponent<UICenterOnChild>().centeredObject.name;
+            string centeredObjName = screenTransforms[(int)ShopScreen.character].Find("CharSelect/grid").GetComponent<UICenterOnChild>().centeredObject.name;
             // Grid children are named "char1", "char2" and so on, so stripping "char" and
             // subtracting 1 gives the zero-based character index; a child named otherwise makes
             // int.Parse throw.

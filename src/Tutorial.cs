@@ -18,15 +18,11 @@ public class Tutorial : MonoBehaviour
 
         transform.localPosition = new Vector3(x, y, 0f);
 
-        // Follows LevelController.isTutorialEnabled each frame.
-        if (gameObject.activeSelf && !LevelController.isTutorialEnabled)
+        // Follows LevelController.isTutorialEnabled each frame. The figure's renderers are hidden,
+        // not the object, so Update keeps running and shows it again.
+        foreach (Renderer figure in GetComponentsInChildren<Renderer>())
         {
-            gameObject.SetActive(false);
-        }
-
-        if (!gameObject.activeSelf && LevelController.isTutorialEnabled)
-        {
-            gameObject.SetActive(true);
+            figure.enabled = LevelController.isTutorialEnabled;
         }
     }
 }

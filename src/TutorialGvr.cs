@@ -97,6 +97,7 @@ public class TutorialGvr : MonoBehaviour
             if ((int)elementGenerator.tutorialGenerator.spawnLocation >= System.Enum.GetValues(typeof(StarGenerator.SpawnLocation)).Length)
             {
                 EndTutorial(true);
+                return;
             }
             StartCoroutine(Break());
         }
@@ -147,13 +148,13 @@ public class TutorialGvr : MonoBehaviour
             case (int)StarGenerator.SpawnLocation.Straight:
                 break;
             case (int)StarGenerator.SpawnLocation.Right:
-                StartCoroutine(LerpAngle(Quaternion.Euler(Vector3.forward * 180f)));
+                StartCoroutine(LerpAngle(Quaternion.Euler(Vector3.forward * 270f)));
                 break;
             case (int)StarGenerator.SpawnLocation.Left:
                 StartCoroutine(LerpAngle(Quaternion.Euler(Vector3.forward * 90f)));
                 break;
             case (int)StarGenerator.SpawnLocation.Bottom:
-                StartCoroutine(LerpAngle(Quaternion.Euler(Vector3.forward * 270f)));
+                StartCoroutine(LerpAngle(Quaternion.Euler(Vector3.forward * 180f)));
                 break;
         }
     }

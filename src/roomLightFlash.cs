@@ -64,11 +64,12 @@ public class roomLightFlash : MonoBehaviour
     }
 
     /// <summary>
-    /// Disabling stops the coroutine but busy stays true, so flash() does nothing after the object
+    /// Disabling stops the coroutine, so busy is cleared and flash() works again once the object
     /// is enabled again.
     /// </summary>
     public void OnDisable()
     {
+        busy = false;
         reset();
     }
 

@@ -53,6 +53,11 @@ public class FlightTests : GameTest
     public void ControllerSteersAcrossTheTrackWhileThePlayerFliesIntoTheNextPatch()
     {
         Fly(6, new El[0]);
+        // A camera yaw 150 degrees off the track's turns back to it.
+        CameraFollow follow = Object.FindObjectOfType<CameraFollow>();
+        SceneKit.Set(follow, "yAngle", MyMath.NormalizedAngle(follow.followTarget.localEulerAngles.y) + 150f);
+        Run("seconds 2");
+        Assert.InRange(MyMath.NormalizedAngle(follow.transform.eulerAngles.y - follow.followTarget.localEulerAngles.y), -5f, 5f);
         Run("look 90 0", "seconds 3");
         Assert.Equal(W, Offset.x, 2);
         Run("look -15 15", "seconds 3");
@@ -88,6 +93,18 @@ public class FlightTests : GameTest
         Run("seconds 0.4");
         Assert.False(laser);
         Assert.False(LevelController.gameOver);
+
+        // At difficulty 0.5 a barrier is single, dual or triple: never more than three beams.
+        Run("key Alpha3");
+        int most = 0;
+        for (int i = 0; i < 480 && most < 3; i++)
+        {
+            Run("frames 1");
+            foreach (Transform barrier in elements) most = Mathf.Max(most, barrier.GetComponentsInChildren<LaserElement>().Length);
+        }
+        Assert.Equal(3, most);
+        Run("seconds 1");
+        foreach (Transform barrier in elements) Assert.InRange(barrier.GetComponentsInChildren<LaserElement>().Length, 1, 3);
     }
 
     [Fact]
@@ -155,11 +172,27 @@ public class FlightTests : GameTest
         Assert.Equal(1f, Powerups_Controller.magnetismFactor);
         Assert.False(vfx);
 
+        // Another pickup while magnetism blinks ends it: its factor, loop sound, VFX and blinking go.
+        Run("key Alpha1", "seconds 18");
+        vfx = Powerups_Controller.currentPowerupVFX.gameObject;
         Run("key Alpha2");
         Assert.True(Powerups_Controller.destroyerEnabled && Powerups_Controller.godMode);
+        Assert.Equal(1f, Powerups_Controller.magnetismFactor);
+        Assert.False(Sound_Manager_Script.instance.GetComponents<AudioSource>()[(int)soundsList.magnetic_loop].isPlaying);
+        Assert.False(vfx);
+        vfx = Powerups_Controller.currentPowerupVFX.gameObject;
+        for (int i = 0; i < 30; i++) { Run("frames 1"); Assert.True(vfx.activeSelf); }
         Run("key Alpha3");
         Assert.Equal(PowerupType.godmode, Powerups_Controller.currentPUCollected);
-        Assert.Equal("1|1|1", GameController.Decrypt(PlayerPrefs.GetString("PUCollected")));
+        Assert.False(Powerups_Controller.destroyerEnabled);
+        Assert.Equal("1|2|1", GameController.Decrypt(PlayerPrefs.GetString("PUCollected")));
+
+        // God mode set in the options menu outlasts the god mode powerup.
+        Powerups_Controller.godModeFromOptionsMenu = true;
+        Powerups_Controller.powerupTime = 0.5f;
+        Run("seconds 1");
+        Assert.Equal(PowerupType.none, Powerups_Controller.currentPUCollected);
+        Assert.True(Powerups_Controller.godMode);
     }
 
     [Fact]
@@ -176,6 +209,10 @@ public class FlightTests : GameTest
 
         Place(pickups[3], 10f);
         Run("seconds 3");
+        Assert.Equal(0.25f, Time.timeScale, 3);
+        // A second time slow while the first runs keeps the same slowing, and one expiry undoes it.
+        Place(pickups[3], 5f);
+        Run("seconds 4");
         Assert.Equal(0.25f, Time.timeScale, 3);
         Powerups_Controller.powerupTime = 0.5f;
         Run("seconds 5");

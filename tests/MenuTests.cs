@@ -19,6 +19,8 @@ public class MenuTests : GameTest
     {
         Run("frames 3");
         Assert.All(SaveKeys, k => Assert.True(PlayerPrefs.HasKey(k), k));
+        // The selected default character, 0, is the one owned.
+        Assert.StartsWith("True|False|False|", Record("StoreIsCharacterBought"));
         Run("call Menus CheatMenu", "call Menus CheatFullGame", "call Menus CheatMenuBack",
             "call Menus Options", "call Menus/Options/Sound/Slider set_value 0.3", "call Menus SoundChanged",
             "call Menus/Options/Music/Slider set_value 0.6", "call Menus MusicChanged", "call Menus OptionsBack");

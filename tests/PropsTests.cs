@@ -200,6 +200,37 @@ public class PropsTests : GameTest
         Assert.NotEqual(Color.gray, walls.color);
         Run("seconds 5");
         Assert.Equal(Color.gray, walls.color);
+
+        // Turned off and on in the middle of a flash, the room flashes again.
+        Run("call RoomGroup/Room flash", "seconds 0.5");
+        flash.gameObject.SetActive(false);
+        flash.gameObject.SetActive(true);
+        Assert.Equal(Color.gray, walls.color);
+        Run("call RoomGroup/Room flash", "seconds 0.5");
+        Assert.NotEqual(Color.gray, walls.color);
+    }
+
+    [Fact]
+    public void CrossSectionSpinsAboutItsOwnForwardKeepingItsChildrenAndAZeroDurationOrbitDoesNotHang()
+    {
+        Run("frames 2");
+        CrossSection cross = Find<CrossSection>("Props/CrossSection");
+        cross.StopAllCoroutines();
+        cross.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Transform element = cross.transform.GetChild(0);
+        element.rotation = Quaternion.Euler(30f, 0f, 0f);
+        Quaternion elementAt = element.rotation;
+        Vector3 forward = cross.transform.forward;
+        cross.pingPong = false;
+        cross.rotate = true;
+        cross.Activate();
+        Run("seconds 0.5");
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f), cross.transform.rotation) > 45f);
+        Assert.True(Vector3.Angle(forward, cross.transform.forward) < 0.1f);
+        Assert.True(Quaternion.Angle(elementAt, element.rotation) < 0.1f);
+
+        Find<ElementMove>("Props/ElementMove").lerpDuration = 0f;
+        Assert.True(System.Threading.Tasks.Task.Run(() => Run("call Props/ElementMove Stop", "call Props/ElementMove InvokeRotateAroundPivot", "frames 2")).Wait(10000));
     }
 
     [Fact]

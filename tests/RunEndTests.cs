@@ -56,17 +56,21 @@ public class RunEndTests : GameTest
         Assert.Equal("5", counter.text);
         Run("tap");
         Assert.Equal("4", counter.text);
+
+        // The shop opened from the failure screen goes back to it, and back from there goes home.
+        Run("call Menus ShopButton", "frames 2", "call Menus ShopBack", "back", "frames 3");
+        Assert.StartsWith("state=Menu menu=Home", Status());
     }
 
     [Fact]
     public void ContinueAfterDeathFliesOnWithGodModeForTwoSecondsAndTheWitchBack()
     {
-        GameController.totalStars = 100;
+        GameController.cheatMode = true;
         Play(1);
         Obstacle();
-        // 100 banked stars outside cheat mode: only the stars button.
-        Assert.True(Active("Menus/Failure/Continue/StarsButton"));
-        Assert.False(Active("Menus/Failure/Continue/VideoButton"));
+        // Cheat mode with fewer than 100 banked stars: only the video button.
+        Assert.True(Active("Menus/Failure/Continue/VideoButton"));
+        Assert.False(Active("Menus/Failure/Continue/StarsButton"));
         Assert.False(Active("WitchGroup"));
         float diedAt = LevelController.distanceTravelled;
 
@@ -84,6 +88,14 @@ public class RunEndTests : GameTest
         Assert.False(Powerups_Controller.godMode);
         Assert.StartsWith("state=InGame menu=Game", Status());
         Assert.True(LevelController.distanceTravelled > diedAt + 10f);
+
+        // A second death counts the run's distance once; 100 banked stars outside cheat mode: only the stars button.
+        GameController.cheatMode = false;
+        GameController.totalStars = 100;
+        Obstacle();
+        Assert.Equal((int)LevelController.distanceTravelled, GameController.totalDistance);
+        Assert.True(Active("Menus/Failure/Continue/StarsButton"));
+        Assert.False(Active("Menus/Failure/Continue/VideoButton"));
     }
 
     [Fact]
@@ -157,11 +169,12 @@ public class RunEndTests : GameTest
             Assert.Equal(1, GameController.currentLevel);
         }
         Assert.StartsWith("3|0|", Saved("StoreStarsScoredInLevel"));
-        // The last gain counted 2 + 3 stars, reaching the second character's price (5).
-        Assert.Equal(1, GameController.unseenCharacters);
+        // Each better result adds only its gain: 3 stars in all, short of the second character's price (5).
+        Assert.Equal(0, GameController.unseenCharacters);
 
         GameController.currentLevel = 22;
         GameController.LevelComplete(22, 10, 10);
+        Assert.Equal(1, GameController.unseenCharacters);
         GameController.LevelComplete(23, 10, 10);
         GameController.LevelComplete(24, 10, 10);
         Assert.Equal(23, GameController.currentLevel);
@@ -193,6 +206,13 @@ public class RunEndTests : GameTest
         Assert.False(Active("Menus/Pause"));
         Assert.True(Active("Menus/HUD"));
         Assert.True(LevelController.distanceTravelled > distance + 5f);
+
+        // A popup closed in flight shows the HUD again, not the pause screen; back pauses again.
+        Run("call Menus SafeQuit", "call Menus CloseConfirmPopup");
+        Assert.False(Active("Menus/Pause"));
+        Assert.True(Active("Menus/HUD"));
+        Run("back");
+        Assert.StartsWith("state=Pause menu=Pause", Status());
     }
 
     [Fact]
@@ -204,7 +224,7 @@ public class RunEndTests : GameTest
         Transform arrow = tutorial.transform.Find("Arrow");
         Assert.True(elements.tutorialActive && LevelController.isTutorialEnabled && arrow.gameObject.activeSelf);
         string[] looks = { "look 0 0", "look 40 0", "look -40 0", "look 0 40" };
-        float[] arrowZ = { 0f, 180f, 90f, 270f };
+        float[] arrowZ = { 0f, 270f, 90f, 180f };
         for (int stage = 0; stage < 4; stage++)
         {
             Assert.Equal(stage, (int)elements.tutorialGenerator.spawnLocation);
@@ -218,6 +238,10 @@ public class RunEndTests : GameTest
         }
         Assert.True(tutorial.isComplete);
         Assert.False(elements.tutorialActive || LevelController.isTutorialEnabled || arrow.gameObject.activeSelf);
+        // Stars after the tutorial count on: no break resets them.
+        LevelController.starsCollected = 5;
+        Run("seconds 2");
+        Assert.True(LevelController.starsCollected >= 5);
 
         Run("look 0 0");
         for (int i = 0; i < 60 && MyMenuHandler.instance.menuState != MyMenuHandler.MenuState.Success; i++) Run("seconds 1");

@@ -49,7 +49,13 @@ public class ShopTests : GameTest
     public void PowerupTabShowsTheDataFileAndAnUpgradePaysAndRaisesTheLevel()
     {
         OpenShop(250);
-        Run("call Menus/Shop TabPU");
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        Run("call Menus/Shop TabPU", "seconds 1");
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Null(GameObject.Find("Menus/Shop/Characters"));
         Assert.Equal("Magnetism", Text(Frame + "Magnetism/title"));
         Assert.Equal("Pulls nearby stars towards you.", Text(Frame + "Magnetism/desc"));
         Assert.Equal("Level 0", Text(Frame + "Dailybonus/desc"));
