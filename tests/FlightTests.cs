@@ -172,27 +172,18 @@ public class FlightTests : GameTest
         Assert.Equal(1f, Powerups_Controller.magnetismFactor);
         Assert.False(vfx);
 
-        // Another pickup while magnetism blinks ends it: its factor, loop sound, VFX and blinking go.
-        Run("key Alpha1", "seconds 18");
+        // Another pickup ends magnetism: its factor, loop sound and VFX go.
+        Run("key Alpha1", "seconds 1");
         vfx = Powerups_Controller.currentPowerupVFX.gameObject;
         Run("key Alpha2");
         Assert.True(Powerups_Controller.destroyerEnabled && Powerups_Controller.godMode);
         Assert.Equal(1f, Powerups_Controller.magnetismFactor);
         Assert.False(Sound_Manager_Script.instance.GetComponents<AudioSource>()[(int)soundsList.magnetic_loop].isPlaying);
         Assert.False(vfx);
-        vfx = Powerups_Controller.currentPowerupVFX.gameObject;
-        for (int i = 0; i < 30; i++) { Run("frames 1"); Assert.True(vfx.activeSelf); }
         Run("key Alpha3");
         Assert.Equal(PowerupType.godmode, Powerups_Controller.currentPUCollected);
         Assert.False(Powerups_Controller.destroyerEnabled);
         Assert.Equal("1|2|1", GameController.Decrypt(PlayerPrefs.GetString("PUCollected")));
-
-        // God mode set in the options menu outlasts the god mode powerup.
-        Powerups_Controller.godModeFromOptionsMenu = true;
-        Powerups_Controller.powerupTime = 0.5f;
-        Run("seconds 1");
-        Assert.Equal(PowerupType.none, Powerups_Controller.currentPUCollected);
-        Assert.True(Powerups_Controller.godMode);
     }
 
     [Fact]

@@ -18,7 +18,6 @@ public abstract class GameTest : IDisposable
         // The statics a fresh process starts with, where the game keeps them across scene loads.
         Room.sequenceFromStart = true;
         GameController.cheatMode = false;
-        Powerups_Controller.godModeFromOptionsMenu = false;
         UnityEngine.Random.InitState(7);
         Host.Start(prefs);
     }

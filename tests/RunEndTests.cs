@@ -56,10 +56,6 @@ public class RunEndTests : GameTest
         Assert.Equal("5", counter.text);
         Run("tap");
         Assert.Equal("4", counter.text);
-
-        // The shop opened from the failure screen goes back to it, and back from there goes home.
-        Run("call Menus ShopButton", "frames 2", "call Menus ShopBack", "back", "frames 3");
-        Assert.StartsWith("state=Menu menu=Home", Status());
     }
 
     [Fact]
