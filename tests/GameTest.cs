@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
         // The statics a fresh process starts with, where the game keeps them across scene loads.
         Room.sequenceFromStart = true;
         GameController.cheatMode = false;
+        LevelController.gamePaused = false;
         UnityEngine.Random.InitState(7);
         Host.Start(prefs);
     }
