@@ -34,7 +34,7 @@ public class Bird : MonoBehaviour {
 		if((Powerups_Controller.destroyerEnabled||Powerups_Controller.godMode) &&
 		   (transform.position-LevelController.playerTransform.position).magnitude<2f)
 		{
-			Destroy((GameObject)Instantiate(Shashkas.instance.birdExplosionDestroyer,transform.position,Quaternion.identity),5f);
+			Destroy(Instantiate(Shashkas.instance.birdExplosionDestroyer,transform.position,Quaternion.identity),5f);
 			Sound_Manager_Script.instance.PlaySound(soundsList.bat_collision,false);
 			Destroy(gameObject);
 			// One bird uses up the destroyer power-up, but god mode stays on.
@@ -56,7 +56,7 @@ public class Bird : MonoBehaviour {
 		// collision in the same frame from spawning another explosion.
 		if(collision.gameObject.layer==8 && !deathTriggered)
 		{
-			Destroy((GameObject)Instantiate(Shashkas.instance.birdExplosion,transform.position,Quaternion.identity),5f);
+			Destroy(Instantiate(Shashkas.instance.birdExplosion,transform.position,Quaternion.identity),5f);
 			Sound_Manager_Script.instance.PlaySound(soundsList.bat_collision,false);
 			Destroy(gameObject);
 			deathTriggered=true;

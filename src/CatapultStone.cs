@@ -85,7 +85,7 @@ public class CatapultStone : MonoBehaviour {			//To be attached directly on the 
 				goingState = 20;
 			}
 		}else if(goingState == 20){
-			GameObject explosionGO = (GameObject)Instantiate(explosionParticles, visualStone.position, Quaternion.identity);
+			GameObject explosionGO = Instantiate(explosionParticles, visualStone.position, Quaternion.identity);
 			Destroy(explosionGO,5);
 
 			// The arrow was moved under the HUD, so it must be destroyed on its own or it would

@@ -81,7 +81,7 @@ public class CatapultStone_new : MonoBehaviour {
 				goingState = 20;
 			}
 		}else if(goingState == 20){
-			GameObject explosionGO = (GameObject)Instantiate(explosionParticles, visualStone.position, Quaternion.identity);
+			GameObject explosionGO = Instantiate(explosionParticles, visualStone.position, Quaternion.identity);
 			Destroy(explosionGO,5);
 
 			// The arrow lives under the HUD and must be destroyed separately.

@@ -59,7 +59,7 @@ public class Collectables : MonoBehaviour
                     // consumed with no burst.
                     if (consumedParticles && collectedParticles && !isCooling)
                     {
-                        GameObject smallBenefit = Instantiate(consumedParticles) as GameObject;
+                        GameObject smallBenefit = Instantiate(consumedParticles);
                         StartCoroutine(Cooldown());
 
                         if (collector)

@@ -128,7 +128,7 @@ public class CuteWitch : MonoBehaviour {
 			delayTime += Time.deltaTime;
 			if(delayTime > 1.5f) {
 				Sound_Manager_Script.instance.PlaySound(soundsList.portal_whoosh);
-				portalParticlesTransform = ((GameObject)Instantiate(portalParticles, transform.position, Quaternion.identity)).transform;
+				portalParticlesTransform = Instantiate(portalParticles, transform.position, Quaternion.identity).transform;
 				portalParticlesStartPosition = transform.position;
 				
 				delayTime = 0;
@@ -359,7 +359,7 @@ public class CuteWitch : MonoBehaviour {
 			delayTime += Time.deltaTime/Time.timeScale;
 			
 			if(delayTime > 2f) {
-				artifactImageTransform = ((GameObject)Instantiate( artifactImage, transform.position + transform.TransformDirection(new Vector3(0,-0.3f,1)), Quaternion.identity)).transform;
+				artifactImageTransform = Instantiate( artifactImage, transform.position + transform.TransformDirection(new Vector3(0,-0.3f,1)), Quaternion.identity).transform;
 				artifactImageStartPosition = artifactImageTransform.position;
 				artifactImageEndPosition = artifactImageStartPosition + new Vector3(0,-10,0);
 				
