@@ -95,14 +95,14 @@ public class DailyBonus : MonoBehaviour {
 	}
 	
 	public string GetSecondsLeft() {
-		System.DateTime time2 = System.DateTime.Now;
+		System.DateTime now = System.DateTime.Now;
 		// Counts to 23:59:59, not midnight, so the countdown is one second short and shows
 		// 00:00:00 in the last second.
-		System.DateTime time3 = new System.DateTime(time2.Year, time2.Month, time2.Day, 23,59,59);
+		System.DateTime endOfDay = new System.DateTime(now.Year, now.Month, now.Day, 23,59,59);
 		
-		System.TimeSpan tim4 = time3.Subtract(time2);
+		System.TimeSpan timeLeft = endOfDay.Subtract(now);
 		
-		return GetFormatedNumbers(tim4.Hours) + ":" + GetFormatedNumbers(tim4.Minutes) + ":" + GetFormatedNumbers(tim4.Seconds);
+		return GetFormatedNumbers(timeLeft.Hours) + ":" + GetFormatedNumbers(timeLeft.Minutes) + ":" + GetFormatedNumbers(timeLeft.Seconds);
 	}
 	
 	string GetFormatedNumbers(int numbers) {
