@@ -58,10 +58,10 @@ public class CatapultStone : MonoBehaviour {			//To be attached directly on the 
 			}
 			
 			//Visual part
-			float tempMagnitude2 = (LevelController.playerTransform.position - GetComponent<Rigidbody>().transform.position).magnitude;
+			float distanceToPlayer = (LevelController.playerTransform.position - GetComponent<Rigidbody>().transform.position).magnitude;
 			// Fake arc: the sine is 0 at launch distance and at the player and peaks halfway,
 			// lifting the mesh up to 4 units.
-			float height = Mathf.Sin(Mathf.PI - tempMagnitude2 * Mathf.PI / distanceToCheckForVisual) * 4;
+			float height = Mathf.Sin(Mathf.PI - distanceToPlayer * Mathf.PI / distanceToCheckForVisual) * 4;
 			// Reset before Translate so the height offset does not pile up frame after frame.
 			visualStone.localPosition = new Vector3(0,0,0);
 			visualStone.Translate(0,height,0);
@@ -70,18 +70,18 @@ public class CatapultStone : MonoBehaviour {			//To be attached directly on the 
 			timeRemainingToHit -= Time.deltaTime;
 			SetHUDIndicator();
 			
-			if(tempMagnitude2 < lastMinimumDistance){
-				lastMinimumDistance = tempMagnitude2;
+			if(distanceToPlayer < lastMinimumDistance){
+				lastMinimumDistance = distanceToPlayer;
 			}
 			
-			if(!wooshSoundDone&&tempMagnitude2 < 120){
+			if(!wooshSoundDone&&distanceToPlayer < 120){
 
 				GetComponent<AudioSource>().Play();
 				wooshSoundDone = true;
 			}			
 			
 			// Once the stone is 80 units past its closest approach it has missed, so it blows up.
-			if(tempMagnitude2 - lastMinimumDistance > 80){
+			if(distanceToPlayer - lastMinimumDistance > 80){
 				goingState = 20;
 			}
 		}else if(goingState == 20){

@@ -55,9 +55,9 @@ public class CatapultStone_new : MonoBehaviour {
 			}
 			
 			//Visual part
-			float tempMagnitude2 = (LevelController.playerTransform.position - GetComponent<Rigidbody>().transform.position).magnitude;
+			float distanceToPlayer = (LevelController.playerTransform.position - GetComponent<Rigidbody>().transform.position).magnitude;
 			// Sine arc from launch distance to the player, up to 30 units high.
-			float height = Mathf.Sin(Mathf.PI - tempMagnitude2 * Mathf.PI / distanceToCheckForVisual) * 30;
+			float height = Mathf.Sin(Mathf.PI - distanceToPlayer * Mathf.PI / distanceToCheckForVisual) * 30;
 			// Reset before Translate so the offset does not pile up.
 			visualStone.localPosition = new Vector3(0,0,0);
 			visualStone.Translate(0,height,0);
@@ -66,18 +66,18 @@ public class CatapultStone_new : MonoBehaviour {
 			timeRemainingToHit -= Time.deltaTime;
 			SetHUDIndicator();
 			
-			if(tempMagnitude2 < lastMinimumDistance){
-				lastMinimumDistance = tempMagnitude2;
+			if(distanceToPlayer < lastMinimumDistance){
+				lastMinimumDistance = distanceToPlayer;
 			}
 			
-			if(!wooshSoundDone&&tempMagnitude2 < 120){
+			if(!wooshSoundDone&&distanceToPlayer < 120){
 
 				GetComponent<AudioSource>().Play();
 				wooshSoundDone = true;
 			}			
 			
 			// 80 units past the closest approach counts as a miss.
-			if(tempMagnitude2 - lastMinimumDistance > 80){
+			if(distanceToPlayer - lastMinimumDistance > 80){
 				goingState = 20;
 			}
 		}else if(goingState == 20){
