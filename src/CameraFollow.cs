@@ -77,17 +77,17 @@ public class CameraFollow : MonoBehaviour
 
             float followCamEulerX = followTarget.localEulerAngles.x;
 
-            float followCamXRounded = MyMath.NormalizedAngle(followCamEulerX);
+            float followCamXNormalized = MyMath.NormalizedAngle(followCamEulerX);
 
 
-            if (followCamXRounded >= 0)
+            if (followCamXNormalized >= 0)
             {
                 // A factor above 1 is clamped, so the camera then takes the target's full pitch.
-                newxAngle = Mathf.Lerp(0, followCamXRounded, upDownFollowFactor + 0.2f);
+                newxAngle = Mathf.Lerp(0, followCamXNormalized, upDownFollowFactor + 0.2f);
             }
             else
             {
-                newxAngle = Mathf.Lerp(0, followCamXRounded, upDownFollowFactor + 0.2f);
+                newxAngle = Mathf.Lerp(0, followCamXNormalized, upDownFollowFactor + 0.2f);
             }
 
             // Divided by timeScale so smoothing keeps its real-time pace in slow motion.
