@@ -59,16 +59,16 @@ public class Collectables : MonoBehaviour
                     // consumed with no burst.
                     if (consumedParticles && collectedParticles && !isCooling)
                     {
-                        GameObject smallBenefit = Instantiate(consumedParticles);
+                        GameObject consumedVfx = Instantiate(consumedParticles);
                         StartCoroutine(Cooldown());
 
                         if (collector)
                         {
-                            smallBenefit.transform.parent = collector.transform;
-                            smallBenefit.transform.localPosition = new Vector3(0, -0.4f, 0);
+                            consumedVfx.transform.parent = collector.transform;
+                            consumedVfx.transform.localPosition = new Vector3(0, -0.4f, 0);
                         }
 
-                        Destroy(smallBenefit.gameObject, 4.0f);
+                        Destroy(consumedVfx.gameObject, 4.0f);
                     }
                     // Hides the visual at once while the 1 s destroy delay lets anything on the
                     // object finish.
