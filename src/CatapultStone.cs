@@ -47,7 +47,7 @@ public class CatapultStone : MonoBehaviour {			//To be attached directly on the 
 		
 		if(goingState == 10){
 
-			// At timeScale 1, homing stops once less than homingFactor of the flight time is left
+			// At timeScale 1, homing stops once homingFactor of the flight time has passed
 			// (0.5 gives the second half); at timeScale 0 it never homes.
 			float minTimeToAdjustRatio = Mathf.Lerp(1,1 - homingFactor, LevelController.timeScale);
 

@@ -44,7 +44,7 @@ public class CatapultStone_new : MonoBehaviour {
 		
 		if(goingState == 10){
 
-			// At timeScale 1, homing stops once less than homingFactor of the flight time is left;
+			// At timeScale 1, homing stops once homingFactor of the flight time has passed;
 			// at timeScale 0 it never homes.
 			float minTimeToAdjustRatio = Mathf.Lerp(1,1 - homingFactor, LevelController.timeScale);
 

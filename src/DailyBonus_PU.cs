@@ -18,7 +18,7 @@ public class DailyBonus_PU : Collectables
         collector = LevelController.playerTransform;
         consumedParticles = Powerups_Controller.instance.powerupCollectionVFX;
         // Squared distance, so the pickup is collected within about 4.5 units, wider than the
-        // other pickups' 3.
+        // other powerups' 3 squared.
         collectionRadiusSquared = 20f;
 
         StartCoroutine("Collection_Check");
