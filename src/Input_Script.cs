@@ -181,22 +181,22 @@ public class Input_Script : MonoBehaviour
 
                     if (isRefPointX)
                     {
-                        signHor = Mathf.Sign((float)currentPosition.x - (float)mouseStartPosX);
+                        signHor = Mathf.Sign(currentPosition.x - mouseStartPosX);
                         if (!simulatePhoneInEditor)
                         {
-                            if (Mathf.Abs((float)currentPosition.x - (float)mouseStartPosX) < deadCenterX)
+                            if (Mathf.Abs(currentPosition.x - mouseStartPosX) < deadCenterX)
                             {
                                 signHor = 0;
                             }
                         }
-                        else if (simulatePhoneInEditor && Mathf.Abs((float)currentPosition.x - (float)mouseStartPosX) < Screen.width * deadCenterX / 2f / s3Width)
+                        else if (simulatePhoneInEditor && Mathf.Abs(currentPosition.x - mouseStartPosX) < Screen.width * deadCenterX / 2f / s3Width)
                         {
                             signHor = 0;
                         }
                         // The dead zone is subtracted so input ramps from 0 at its edge, not from
                         // a jump. With deadCenterX 20 px, a 120 px drag at 400 dpi and sensitivity
                         // 4 gives 4*100/400 = 1.
-                        horizontalInput = controlSensitivityX * Mathf.Abs(signHor) * ((float)currentPosition.x - (float)mouseStartPosX - (float)signHor * deadCenterX) / dpi;
+                        horizontalInput = controlSensitivityX * Mathf.Abs(signHor) * (currentPosition.x - mouseStartPosX - signHor * deadCenterX) / dpi;
 
                         if (simulatePhoneInEditor)
                         {
@@ -204,73 +204,73 @@ public class Input_Script : MonoBehaviour
                             // Dividing by this converts the pixel offset to the same scale the
                             // device formula uses.
                             float sensitivity = Screen.width / (controlSensitivityX * s3Width);
-                            horizontalInput = Mathf.Abs(signHor) * ((float)currentPosition.x - (float)mouseStartPosX - (float)signHor * (Screen.width * deadCenterX / 2f / s3Width)) / sensitivity;
+                            horizontalInput = Mathf.Abs(signHor) * (currentPosition.x - mouseStartPosX - signHor * (Screen.width * deadCenterX / 2f / s3Width)) / sensitivity;
                         }
                     }
                     else
                     {
-                        signHor = Mathf.Sign((float)currentPosition.x - (float)Screen.width / 2f);
+                        signHor = Mathf.Sign(currentPosition.x - Screen.width / 2f);
                         if (!simulatePhoneInEditor)
                         {
-                            if (Mathf.Abs((float)currentPosition.x - (float)Screen.width / 2f) < deadCenterX)
+                            if (Mathf.Abs(currentPosition.x - Screen.width / 2f) < deadCenterX)
                             {
                                 signHor = 0;
                             }
                         }
-                        else if (simulatePhoneInEditor && Mathf.Abs((float)currentPosition.x - (float)Screen.width / 2f) < Screen.width * deadCenterX / 2f / s3Width)
+                        else if (simulatePhoneInEditor && Mathf.Abs(currentPosition.x - Screen.width / 2f) < Screen.width * deadCenterX / 2f / s3Width)
                         {
                             signHor = 0;
                         }
-                        horizontalInput = controlSensitivityX * Mathf.Abs(signHor) * ((float)currentPosition.x - (float)Screen.width / 2f - (float)signHor * deadCenterX) / dpi;
+                        horizontalInput = controlSensitivityX * Mathf.Abs(signHor) * (currentPosition.x - Screen.width / 2f - signHor * deadCenterX) / dpi;
                         if (simulatePhoneInEditor)
                         {
                             float sensitivity = Screen.width / (controlSensitivityX * s3Width);
-                            horizontalInput = Mathf.Abs(signHor) * ((float)currentPosition.x - (float)Screen.width / 2f - (float)signHor * (Screen.width * deadCenterX / 2f / s3Width)) / sensitivity;
+                            horizontalInput = Mathf.Abs(signHor) * (currentPosition.x - Screen.width / 2f - signHor * (Screen.width * deadCenterX / 2f / s3Width)) / sensitivity;
                         }
                     }
 
                     if (isRefPointY)
                     {
-                        signVer = Mathf.Sign((float)currentPosition.y - (float)mouseStartPosY);
+                        signVer = Mathf.Sign(currentPosition.y - mouseStartPosY);
                         if (!simulatePhoneInEditor)
                         {
-                            if (Mathf.Abs((float)currentPosition.y - (float)mouseStartPosY) < deadCenterY)
+                            if (Mathf.Abs(currentPosition.y - mouseStartPosY) < deadCenterY)
                             {
                                 signVer = 0;
                             }
                         }
-                        else if (simulatePhoneInEditor && Mathf.Abs((float)currentPosition.y - (float)mouseStartPosY) < Screen.height * deadCenterY / 2f / s3Height)
+                        else if (simulatePhoneInEditor && Mathf.Abs(currentPosition.y - mouseStartPosY) < Screen.height * deadCenterY / 2f / s3Height)
                         {
                             signVer = 0;
                         }
-                        verticalInput = controlSensitivityY * Mathf.Abs(signVer) * ((float)currentPosition.y - (float)mouseStartPosY - (float)signVer * deadCenterY) / dpi;
+                        verticalInput = controlSensitivityY * Mathf.Abs(signVer) * (currentPosition.y - mouseStartPosY - signVer * deadCenterY) / dpi;
                         if (simulatePhoneInEditor)
                         {
                             float sensitivity = Screen.height / (controlSensitivityY * s3Height);
-                            verticalInput = Mathf.Abs(signVer) * ((float)currentPosition.y - (float)mouseStartPosY - (float)signVer * (Screen.height * deadCenterY / 2f / s3Height)) / sensitivity;
+                            verticalInput = Mathf.Abs(signVer) * (currentPosition.y - mouseStartPosY - signVer * (Screen.height * deadCenterY / 2f / s3Height)) / sensitivity;
                         }
                     }
                     else
                     {
                         // Without a reference point, vertical input is measured from a fixed
                         // height of centerOffsetY pixels above the screen bottom.
-                        signVer = Mathf.Sign((float)currentPosition.y - (float)centerOffsetY);
+                        signVer = Mathf.Sign(currentPosition.y - centerOffsetY);
                         if (!simulatePhoneInEditor)
                         {
-                            if (Mathf.Abs((float)currentPosition.y - (float)centerOffsetY) < deadCenterY)
+                            if (Mathf.Abs(currentPosition.y - centerOffsetY) < deadCenterY)
                             {
                                 signVer = 0;
                             }
                         }
-                        else if (simulatePhoneInEditor && Mathf.Abs((float)currentPosition.y - (float)centerOffsetY) < Screen.height * deadCenterY / 2f / s3Height)
+                        else if (simulatePhoneInEditor && Mathf.Abs(currentPosition.y - centerOffsetY) < Screen.height * deadCenterY / 2f / s3Height)
                         {
                             signVer = 0;
                         }
-                        verticalInput = controlSensitivityY * Mathf.Abs(signVer) * ((float)currentPosition.y - (float)centerOffsetY - (float)signVer * deadCenterY) / dpi;
+                        verticalInput = controlSensitivityY * Mathf.Abs(signVer) * (currentPosition.y - centerOffsetY - signVer * deadCenterY) / dpi;
                         if (simulatePhoneInEditor)
                         {
                             float sensitivity = Screen.height / (controlSensitivityY * s3Height);
-                            verticalInput = Mathf.Abs(signVer) * ((float)currentPosition.y - (float)centerOffsetY - (float)signVer * (Screen.height * deadCenterY / 2f / s3Height)) / sensitivity;
+                            verticalInput = Mathf.Abs(signVer) * (currentPosition.y - centerOffsetY - signVer * (Screen.height * deadCenterY / 2f / s3Height)) / sensitivity;
                         }
                     }
                 }
