@@ -40,7 +40,7 @@ public class FramesPerSecond : MonoBehaviour
         // Reports the average of the per-frame rates over each half-second window.
         if (timeLeft <= 0.0f)
         {
-            FPS = accum / (float)frames;
+            FPS = accum / frames;
             timeLeft = updateInterval;
             accum = 0.0f;
             frames = 0;

@@ -294,7 +294,7 @@ public class Generator : MonoBehaviour
 		if (!LevelController.missionCompleteSequencePlaying)
 		{
 			//Instantiate and direct the object towards the player
-			GameObject newInstance = Instantiate(objectToInstantiate, position, rotation) as GameObject;
+			GameObject newInstance = Instantiate(objectToInstantiate, position, rotation);
 			// Every spawned element is removed after 5 seconds of unpaused play.
 			StartCoroutine(DestroyTimeIndependent(newInstance, 5));
 			return newInstance.transform;
