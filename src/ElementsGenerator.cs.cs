@@ -139,13 +139,13 @@ public class ElementsGenerator : MonoBehaviour
         }
         else
         {
-            var gg = SplineHelper.GetPathLength(splinePoints);
+            var length = SplineHelper.GetPathLength(splinePoints);
             // Converts the portal distance to a lerp fraction; the portal sits 0.1 beyond where
             // generation stops.
-            var hh = portalPos / gg;
+            var endLerp = portalPos / length;
 
-            splineEndLerpValue = hh;
-            levelEndLerpValue = hh + 0.100f;
+            splineEndLerpValue = endLerp;
+            levelEndLerpValue = endLerp + 0.100f;
             endingPortalGroup.position = SplineHelper.Interp(splinePoints, levelEndLerpValue);
             endingPortalGroup.rotation = SplineHelper.GetRotationAtPoint(splinePoints, levelEndLerpValue);
             isLevelEnd = true;

@@ -158,10 +158,10 @@ public class Generator : MonoBehaviour
 			Transform child = currentPattern.transform.GetChild(count);
 			child.position = SplineHelper.Interp(ElementsGenerator.splinePoints, ElementsGenerator.splineLerp);
 			// Keeps the child's authored z roll and takes only the spline's heading.
-			float temp = child.localRotation.eulerAngles.z;
+			float roll = child.localRotation.eulerAngles.z;
 			child.rotation = SplineHelper.GetRotationAtPoint(ElementsGenerator.splinePoints, ElementsGenerator.splineLerp);
 			Vector3 v = child.rotation.eulerAngles;
-			v.z = temp;
+			v.z = roll;
 			child.rotation = Quaternion.Euler(v);
 			ElementsGenerator.splineLerp += increment;
 
