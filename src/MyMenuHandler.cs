@@ -571,10 +571,10 @@ public class MyMenuHandler : MonoBehaviour
 
         // Counts up to starsCollected inclusive, one tick per 0.01 s; e.g. 7 of 10 stars ends on
         // 70%, lighting two stars.
-        while (i <= (int)starsCollected) {
+        while (i <= starsCollected) {
             // Zero totalStars gives infinity or NaN here; the clamp below only bounds the infinite
             // case.
-            float pc = Mathf.RoundToInt((float)i / (float)totalStars * 100);
+            float pc = Mathf.RoundToInt((float)i / totalStars * 100);
             pc = Mathf.Clamp(pc, 0, 100);
             starPcUILabel.text = pc.ToString() + "%";
             
