@@ -270,8 +270,7 @@ public class PatchMaker : MonoBehaviour {
         {
             points = SplineHelper.ReverseSplinePoints(points);
         }
-        float pathLength = SplineHelper.GetPathLength(points);
-        return pathLength;
+        return SplineHelper.GetPathLength(points);
     }
 
 
