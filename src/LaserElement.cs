@@ -61,16 +61,16 @@ public class LaserElement : MonoBehaviour
 
     IEnumerator OpenUp ()
     {
-        float closingTime = 0.5f;
+        float openingTime = 0.5f;
 
         float timeElapsed = 0f;
-        while (timeElapsed < closingTime)
+        while (timeElapsed < openingTime)
         {
             // The emitters slide apart to one unit beyond the playable radius on each side, so the
             // beam spans the full corridor.
-            start.transform.localPosition = Vector3.Lerp(Vector3.zero, Vector3.up * (LevelController.maxDistanceFromCenter + 1f), timeElapsed / closingTime);
+            start.transform.localPosition = Vector3.Lerp(Vector3.zero, Vector3.up * (LevelController.maxDistanceFromCenter + 1f), timeElapsed / openingTime);
 
-            end.transform.localPosition = Vector3.Lerp(Vector3.zero, Vector3.down * (LevelController.maxDistanceFromCenter + 1f), timeElapsed / closingTime);
+            end.transform.localPosition = Vector3.Lerp(Vector3.zero, Vector3.down * (LevelController.maxDistanceFromCenter + 1f), timeElapsed / openingTime);
 
             timeElapsed += Time.deltaTime;
             yield return null;
