@@ -9,7 +9,7 @@ public class LevelButton : MonoBehaviour
     GameObject star1;
     GameObject star2;
     GameObject star3;
-    GameObject isLocked;
+    GameObject lockIcon;
 
     /// <summary>
     /// Init must run before LockLevel or UnlockAndSetStars. The GameObject name must parse as a
@@ -23,7 +23,7 @@ public class LevelButton : MonoBehaviour
         star1 = transform.Find("Star/StarOne").gameObject;
         star2 = transform.Find("Star/StarTwo").gameObject;
         star3 = transform.Find("Star/StarThree").gameObject;
-        isLocked = transform.Find("Lock").gameObject;
+        lockIcon = transform.Find("Lock").gameObject;
         label.GetComponent<UILabel>().text = (int.Parse(gameObject.name) + 1).ToString();
     }
 
@@ -32,7 +32,7 @@ public class LevelButton : MonoBehaviour
         label.SetActive(false);
         starBg.SetActive(false);
         star.SetActive(false);
-        isLocked.SetActive(true);
+        lockIcon.SetActive(true);
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ public class LevelButton : MonoBehaviour
         label.SetActive(true);
         starBg.SetActive(true);
         star.SetActive(true);
-        isLocked.SetActive(false);
+        lockIcon.SetActive(false);
 
         star1.SetActive(false);
         star2.SetActive(false);
