@@ -172,9 +172,9 @@ public class PatchMaker : MonoBehaviour {
         }
         return false;
     }
-    int GetPatchNumber(string splineName)
+    int GetPatchNumber(string objectName)
     {
-        string[] splitName = splineName.Split('_');
+        string[] splitName = objectName.Split('_');
         string patchNumberString = splitName[1];
         // Throws when the name has fewer than two tokens or a non-numeric second token.
         return int.Parse(patchNumberString);
