@@ -122,7 +122,7 @@ public class Pattern : MonoBehaviour
             int offsetIter = 0;
             foreach (Transform child in blueprint)
 			{
-				GameObject node = Instantiate(go) as GameObject;
+				GameObject node = Instantiate(go);
 				node.transform.SetParent(crossSection.transform);
 				node.transform.localPosition = new Vector3(currentOffset[offsetIter].x, currentOffset[offsetIter].y, 0);
 				if(inheritRotation)

@@ -506,8 +506,8 @@ public class PlayerController : MonoBehaviour {
 		{
 			if(selectedCharacter.jetpack)
 			{
-				ragdollJetpack = (Instantiate(selectedCharacter.jetpack, selectedCharacter.jetpack.position, 
-																		selectedCharacter.jetpack.rotation) as Transform) ;
+				ragdollJetpack = Instantiate(selectedCharacter.jetpack, selectedCharacter.jetpack.position, 
+																		selectedCharacter.jetpack.rotation);
 				ragdollJetpack.GetComponent<Collider>().enabled = true;
                 ragdollJetpack.gameObject.AddComponent<Rigidbody>();
 				ragdollJetpack.GetComponent <Rigidbody>().mass = 50;

@@ -208,11 +208,11 @@ public class Powerups_Controller : MonoBehaviour
     {
         if (currentPUCollected == PowerupType.magnetism)
         {
-            currentPowerupVFX = (Instantiate(magnetismVFX) as GameObject).transform;
+            currentPowerupVFX = Instantiate(magnetismVFX).transform;
         }
         else if (currentPUCollected == PowerupType.destroyer)
         {
-            currentPowerupVFX = (Instantiate(destroyerVFX) as GameObject).transform;
+            currentPowerupVFX = Instantiate(destroyerVFX).transform;
         }
         else if (currentPUCollected == PowerupType.godmode)
         {

@@ -311,7 +311,7 @@ public class Room : MonoBehaviour
 				transformLerp = 0;
 				// The particles spawn at the wand and are moved to the portal in state 60. The
 				// same transform is destroyed in state 95, so it must exist until then.
-				portalCreationParticlesTransform = ((GameObject)Instantiate(portalCreation, wandSpawnPoint.position, Quaternion.identity)).transform;
+				portalCreationParticlesTransform = Instantiate(portalCreation, wandSpawnPoint.position, Quaternion.identity).transform;
 				transformVectorLerp = portalCreationParticlesTransform.position;
                 transform.Find("Room").GetComponent<roomLightFlash>().flash();
                 seqState = 60;
@@ -327,7 +327,7 @@ public class Room : MonoBehaviour
 				transformLerp = 0;
 				// The portal object removes itself after 5 s. The player's entry, states 65 to 95,
 				// takes about 3.2 s, so it is still there for the entry.
-				GameObject go = Instantiate(roomPortal, startingPortalPosition, Quaternion.identity) as GameObject;
+				GameObject go = Instantiate(roomPortal, startingPortalPosition, Quaternion.identity);
 				Destroy(go,5);
 				seqState = 65;
 			}
