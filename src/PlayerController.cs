@@ -709,9 +709,9 @@ public class PlayerController : MonoBehaviour {
 		Rigidbody rb = selectedCharacter.rigRoot.GetComponent<Rigidbody>();
 		while (timeElapsed < lerpDuration)
 		{
-			Vector3 randomDirection = rb.transform.forward;
+			Vector3 forceDirection = rb.transform.forward;
 			
-			rb.AddForce(randomDirection * 1000);
+			rb.AddForce(forceDirection * 1000);
 			
 			timeElapsed += Time.deltaTime;
 			

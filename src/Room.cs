@@ -100,13 +100,13 @@ public class Room : MonoBehaviour
             Destroy(currentPlayerFBXRoot.gameObject);
         }
 
-        int anims = GameController.selectedCharacter;
-        Vector3 startPos = roomCharacters[anims].transform.localPosition;
-        Vector3 startRotation = roomCharacters[anims].transform.localEulerAngles;
-        Vector3 startScale = roomCharacters[anims].transform.localScale;
+        int characterIndex = GameController.selectedCharacter;
+        Vector3 startPos = roomCharacters[characterIndex].transform.localPosition;
+        Vector3 startRotation = roomCharacters[characterIndex].transform.localEulerAngles;
+        Vector3 startScale = roomCharacters[characterIndex].transform.localScale;
         // The local transform is read from the prefab before Instantiate and written back after
         // reparenting, because setting parent keeps world space and would change the local values.
-        currentPlayerFBXRoot = Instantiate(roomCharacters[anims]).transform;
+        currentPlayerFBXRoot = Instantiate(roomCharacters[characterIndex]).transform;
         currentPlayerFBXRoot.parent = playerTransform;
         currentPlayerFBXRoot.localPosition = startPos;
         currentPlayerFBXRoot.localEulerAngles = startRotation;
