@@ -209,8 +209,7 @@ public class PlayerController : MonoBehaviour {
 			// on the first step.
 			witchPortalCreationLerpValue = 1 - 100 / pathLength;
 		} else {
-			float portalPosLerp = portalPos / pathLength;
-			witchPortalCreationLerpValue = portalPosLerp;
+			witchPortalCreationLerpValue = portalPos / pathLength;
 		}
 
 		// Set here as well as in FixedUpdate so that PlayButton can seed ElementsGenerator before
