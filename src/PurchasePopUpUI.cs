@@ -17,7 +17,7 @@ public class PurchasePopUpUI : MonoBehaviour
 	public UITexture screenSizeToggleBtn;
 	public VideoPlayer videoPlayer;
 
-	bool state;
+	bool maximized;
 	public GameObject levelScreen;
 	public UILabel price;
 
@@ -40,9 +40,9 @@ public class PurchasePopUpUI : MonoBehaviour
 	{
 		// Each call flips between the large and small video frame by reparenting the player and
 		// zeroing its local transform.
-		state = !state;
+		maximized = !maximized;
 
-		if(state)
+		if(maximized)
 		{
 			videoPlayer.transform.SetParent( maxPlayerSize );
 			videoPlayer.transform.ResetLocalTransform();
