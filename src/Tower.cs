@@ -70,7 +70,7 @@ public class Tower : StraightLineObstacle {
 			print("Arrows Firing Start");
 			
 			Transform arrowTransform;
-			arrowTransform = (Instantiate(arrowGO) as GameObject).transform;
+			arrowTransform = Instantiate(arrowGO).transform;
 			arrowTransform.parent = transform.Find("ArrowsGroup");
 			arrowTransform.position = myTransform.Find("FiringPoint").position;
 			arrowTransform.GetComponent<Rigidbody>().velocity = Vector3.zero;

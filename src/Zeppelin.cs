@@ -81,7 +81,7 @@ public class Zeppelin : MonoBehaviour {
         int points = transform.Find("Path").childCount;
 
         //calculate the amount of radians between each point
-        float radiansPerPoint = (Mathf.PI * 2) / (float)points;
+        float radiansPerPoint = (Mathf.PI * 2) / points;
         
         // we'll get the current position from the transform to make the curve around it
         Vector3 middlePos = transform.position;
