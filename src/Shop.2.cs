@@ -99,12 +99,12 @@ public class Shop : MonoBehaviour {
             // subtracting 1 gives the zero-based character index; a child named otherwise makes
             // int.Parse throw.
             centeredObjName = centeredObjName.Replace("char", string.Empty);
-            int val = int.Parse(centeredObjName) - 1;
+            int centeredIndex = int.Parse(centeredObjName) - 1;
             // Only refresh the panel when dragging has centered a different character, so repeated
             // polls with no change do no UI work.
-            if (currentCharacterIndex != val)
+            if (currentCharacterIndex != centeredIndex)
             {
-                currentCharacterIndex = val;
+                currentCharacterIndex = centeredIndex;
                 SetCharacterScreenValuesInit();
             }
             CCITimer = Time.time + CCITimerDelay;

@@ -24,11 +24,11 @@ public class StraightLineObstacle : MonoBehaviour {
 
 		while(true){
 
-			float distanceBetween = (LevelController.playerTransform.position - myTransform.position).sqrMagnitude;
+			float squaredDistance = (LevelController.playerTransform.position - myTransform.position).sqrMagnitude;
 
 			// Polls every frame until the player is in range, then hands over to the subclass and
 			// ends.
-			if( distanceBetween < startFiringRadiusSquared){
+			if( squaredDistance < startFiringRadiusSquared){
 
 				firingStatus = 10;
 				yield break;

@@ -63,9 +63,9 @@ public class Tower : StraightLineObstacle {
 			
 			// Snap the facing to steps of 72 degrees, five possible directions, presumably to
 			// match the firing points.
-			var originalRatio = Mathf.RoundToInt((myTransform.localEulerAngles.y + 180)/72);
-			var ratio = (72*originalRatio);
-			myTransform.localEulerAngles = new Vector3(0,ratio,0);
+			var facingStep = Mathf.RoundToInt((myTransform.localEulerAngles.y + 180)/72);
+			var snappedYaw = (72*facingStep);
+			myTransform.localEulerAngles = new Vector3(0,snappedYaw,0);
 			
 			print("Arrows Firing Start");
 			

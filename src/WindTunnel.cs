@@ -16,8 +16,8 @@ public class WindTunnel : MonoBehaviour
         transform.Find("fan").Rotate(new Vector3(0, -500f, 0f) * Time.fixedDeltaTime, Space.Self);
         // Arguments are squared: length (2 * scale.y)² and radius (scale.x / 2)². -1 means the
         // player is outside.
-        float rad = MyMath.IsInsideCylinder(transform.Find("pt1").position, transform.Find("pt2").position, transform.localScale.y * transform.localScale.y * 4, transform.localScale.x * transform.localScale.x / 4, LevelController.playerTransform.position);
-        if (rad != -1)
+        float distanceSquared = MyMath.IsInsideCylinder(transform.Find("pt1").position, transform.Find("pt2").position, transform.localScale.y * transform.localScale.y * 4, transform.localScale.x * transform.localScale.x / 4, LevelController.playerTransform.position);
+        if (distanceSquared != -1)
         {
         }
     }
