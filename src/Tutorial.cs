@@ -2,19 +2,19 @@ using UnityEngine;
 
 public class Tutorial : MonoBehaviour
 {
-    float lerpValue;
+    float elapsedTime;
 
     void Start()
     {
-        lerpValue = 0;
+        elapsedTime = 0;
     }
 
     void Update()
     {
-        lerpValue += Time.deltaTime;
+        elapsedTime += Time.deltaTime;
         // A figure-eight: x swings ±6 with a period of PI seconds, y swings ±3 at twice that rate.
-        float x = Mathf.Cos(lerpValue * 2f) * 360f / 60f;
-        float y = Mathf.Sin(lerpValue * 4f) * 360f / 60f / 2f;
+        float x = Mathf.Cos(elapsedTime * 2f) * 360f / 60f;
+        float y = Mathf.Sin(elapsedTime * 4f) * 360f / 60f / 2f;
 
         transform.localPosition = new Vector3(x, y, 0f);
 
