@@ -535,11 +535,11 @@ public class Shop : MonoBehaviour {
 		string allText = tempTA.text;
 		// Each entry is a block between "%%%%%%%%%%" separators, split into non-empty lines; line
 		// 0 of each block is never read, and lines 1 to 4 feed the product fields.
-		string[] allPreHoles = allText.Split(new string[] {"%%%%%%%%%%"}, System.StringSplitOptions.RemoveEmptyEntries);
-		iapProducts = new IAPProduct[allPreHoles.Length];
+		string[] blocks = allText.Split(new string[] {"%%%%%%%%%%"}, System.StringSplitOptions.RemoveEmptyEntries);
+		iapProducts = new IAPProduct[blocks.Length];
 		
-		for (int i = 0; i < allPreHoles.Length; i++) {
-			string[] splittedText = allPreHoles[i].Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
+		for (int i = 0; i < blocks.Length; i++) {
+			string[] splittedText = blocks[i].Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
 			iapProducts[i] = new IAPProduct(splittedText[1], splittedText[2], int.Parse(splittedText[3]), splittedText[4]);
 		}
 	}
@@ -549,11 +549,11 @@ public class Shop : MonoBehaviour {
 		string allText = tempTA.text;
 		// Same block format as the other loaders: blocks split on "%%%%%%%%%%", empty lines
 		// dropped, line 0 ignored, then name fields on lines 1 to 3 and the price on line 4.
-		string[] allPreHoles = allText.Split(new string[] {"%%%%%%%%%%"}, System.StringSplitOptions.RemoveEmptyEntries);
-		shopCharacters = new ShopCharacter[allPreHoles.Length];
+		string[] blocks = allText.Split(new string[] {"%%%%%%%%%%"}, System.StringSplitOptions.RemoveEmptyEntries);
+		shopCharacters = new ShopCharacter[blocks.Length];
 		
-		for (int i = 0; i < allPreHoles.Length; i++) {
-			string[] splittedText = allPreHoles[i].Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
+		for (int i = 0; i < blocks.Length; i++) {
+			string[] splittedText = blocks[i].Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
 			int price;
 			// A price that fails to parse is only printed, leaving that slot null, so the
 			// deactivation loop below and any later index into shopCharacters will hit a null
@@ -580,11 +580,11 @@ public class Shop : MonoBehaviour {
 	void LoadPowerupsFromTextFile (string fileName) {
 		TextAsset tempTA = (TextAsset)Resources.Load(fileName, typeof(TextAsset));
 		string allText = tempTA.text;
-		string[] allPreHoles = allText.Split(new string[] {"%%%%%%%%%%"}, System.StringSplitOptions.RemoveEmptyEntries);
-		shopPowerups = new ShopPowerup[allPreHoles.Length];
+		string[] blocks = allText.Split(new string[] {"%%%%%%%%%%"}, System.StringSplitOptions.RemoveEmptyEntries);
+		shopPowerups = new ShopPowerup[blocks.Length];
 		
-		for (int i = 0; i < allPreHoles.Length; i++) {
-			string[] splittedText = allPreHoles[i].Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
+		for (int i = 0; i < blocks.Length; i++) {
+			string[] splittedText = blocks[i].Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
 			// Six upgrade texts on lines 3 to 8, one per level 0 through 5, so the description can
 			// still be looked up at the maximum level 5.
 			string[] tempDescStrings = new string[] {splittedText[3], splittedText[4], splittedText[5], splittedText[6], splittedText[7], splittedText[8]};
