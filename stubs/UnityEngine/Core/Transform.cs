@@ -10,15 +10,15 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
-        Transform parentT;
+        Transform parentTransform;
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
         internal Transform() { }
 
-        public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
+        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
@@ -36,8 +36,8 @@ namespace UnityEngine
         internal void SetParentQuiet(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
-            if (parentT != null) parentT.children.Remove(this);
-            parentT = p;
+            if (parentTransform != null) parentTransform.children.Remove(this);
+            parentTransform = p;
             if (p != null) p.children.Add(this);
             if (worldPositionStays)
             {
@@ -62,19 +62,19 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentT != null ? parentT.TransformPoint(localPosition) : localPosition; }
-            set { localPosition = parentT != null ? parentT.InverseTransformPoint(value) : value; }
+            get { return parentTransform != null ? parentTransform.TransformPoint(localPosition) : localPosition; }
+            set { localPosition = parentTransform != null ? parentTransform.InverseTransformPoint(value) : value; }
         }
         public Quaternion rotation
         {
-            get { return parentT != null ? parentT.rotation * localRotation : localRotation; }
-            set { localRotation = parentT != null ? Quaternion.Inverse(parentT.rotation) * value : value; }
+            get { return parentTransform != null ? parentTransform.rotation * localRotation : localRotation; }
+            set { localRotation = parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * value : value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale
         {
-            get { return parentT != null ? Vector3.Scale(parentT.lossyScale, localScale) : localScale; }
+            get { return parentTransform != null ? Vector3.Scale(parentTransform.lossyScale, localScale) : localScale; }
         }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
@@ -83,11 +83,11 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
-            return parentT != null ? parentT.TransformPoint(local) : local;
+            return parentTransform != null ? parentTransform.TransformPoint(local) : local;
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 inParent = parentT != null ? parentT.InverseTransformPoint(p) : p;
+            Vector3 inParent = parentTransform != null ? parentTransform.InverseTransformPoint(p) : p;
             Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
