@@ -12,24 +12,24 @@ namespace UnityEngine {
     }
 
     public class AnimationCurve {
-        Keyframe[] k;
+        Keyframe[] sortedKeys;
 
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys {
-            get => (Keyframe[])k.Clone();
-            set { k = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); }
+            get => (Keyframe[])sortedKeys.Clone();
+            set { sortedKeys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(sortedKeys, (p, q) => p.time.CompareTo(q.time)); }
         }
-        public int length => k.Length;
+        public int length => sortedKeys.Length;
 
         public float Evaluate(float time) {
-            int n = k.Length;
+            int n = sortedKeys.Length;
             if (n == 0) return 0f;
-            if (time <= k[0].time) return k[0].value;
-            if (time >= k[n - 1].time) return k[n - 1].value;
+            if (time <= sortedKeys[0].time) return sortedKeys[0].value;
+            if (time >= sortedKeys[n - 1].time) return sortedKeys[n - 1].value;
             int i = 1;
-            while (k[i].time < time) i++;
-            Keyframe a = k[i - 1], b = k[i];
+            while (sortedKeys[i].time < time) i++;
+            Keyframe a = sortedKeys[i - 1], b = sortedKeys[i];
             float dt = b.time - a.time, s = (time - a.time) / dt, s2 = s * s, s3 = s2 * s;
             return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * dt * a.outTangent
                  + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
