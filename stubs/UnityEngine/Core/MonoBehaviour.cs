@@ -53,7 +53,7 @@ namespace UnityEngine
             object current = routine.Current;
             resumeFrame = Time.frameCount + 1;
             resumeTime = 0f;
-            if (current is WaitForSeconds w) { resumeTime = Time.time + w.seconds; resumeFrame = Time.frameCount + 1; }
+            if (current is WaitForSeconds w) { resumeTime = Time.time + w.seconds; }
             else if (current is WaitForEndOfFrame) atEndOfFrame = true;
             else if (current is Coroutine c) waitingFor = c;
             else if (current is IEnumerator e) waitingFor = owner.StartCoroutine(e);
