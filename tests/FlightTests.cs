@@ -1,4 +1,4 @@
-// Jobs 4 to 9: the room scene into the game, flight, the elements along the track, stars, powerups and the witch.
+// The room scene into the game, flight, the elements along the track, stars, powerups and the witch.
 using System.Collections.Generic;
 using System.Linq;
 using SplineHelperFunctions;

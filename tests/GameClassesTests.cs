@@ -1,4 +1,4 @@
-// The rules of the game's own classes that the jobs rest on: the sound manager and the level manager.
+// The rules of the game's own classes: the sound manager and the level manager.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 1, 2, 3, 18, 19 and 20: saved progress, main menu and settings, level select, daily bonus, full-game screen,
+// Saved progress, main menu and settings, level select, daily bonus, full-game screen,
 // cheat menu; and the rules of the save records, SelectLevel and the daily bonus streak.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 22 to 26: the controller status, towers and catapults, the scenery and movers, the object pool, the path
+// The controller status, towers and catapults, the scenery and movers, the object pool, the path
 // recorder and the camera keys. The Props placeholders run from the start; a test moves one where its code acts.
 using System.Collections.Generic;
 using System.Linq;

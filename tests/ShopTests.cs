@@ -1,4 +1,4 @@
-// Jobs 15, 16 and 17: the shop's characters, powerups and worlds, and its price checks.
+// The shop's characters, powerups and worlds, and its price checks.
 using UnityEngine;
 using Xunit;
 
