@@ -99,7 +99,7 @@ public static class Host
     public static string Status()
     {
         object state = GameStateManager.instance != null ? SceneKit.Get(GameStateManager.instance, "state") : "-";
-        object menu = MyMenuHandler.instance != null ? (object)MyMenuHandler.instance.menuState : "-";
+        object menu = MyMenuHandler.instance != null ? MyMenuHandler.instance.menuState : "-";
         int level = LevelManager.instance != null ? LevelManager.instance.currentLevelIndex + 1 : 0;
         return string.Format(Inv, "state={0} menu={1} level={2} distance={3} stars={4} score={5} totalStars={6} highscore={7} paused={8} over={9}",
             state, menu, level, (int)LevelController.distanceTravelled, LevelController.starsCollected, LevelController.totalScore,

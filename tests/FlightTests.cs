@@ -215,7 +215,7 @@ public class FlightTests : GameTest
     {
         Fly(2, new El[0]);
         Run("key Alpha3", "look 30 0", "seconds 2");
-        Place(((LaserGenerator)Elements.generators[0]).go, 20f).transform.Rotate(0f, 0f, 90f);
+        Place(Elements.generators[0].go, 20f).transform.Rotate(0f, 0f, 90f);
         Run("seconds 3");
         Assert.Equal("Laser", LevelController.playerController.diedBy);
         Assert.Equal(0, PlayerController.deathStatus);
