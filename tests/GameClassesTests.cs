@@ -51,7 +51,7 @@ public class GameClassesTests : GameTest
         Assert.False((bool)SceneKit.Get(elements, "isLevelEnd"));
         Assert.Equal(0.96f, elements.splineEndLerpValue, 3);
         // ... and puts it on the next spline at the distance left once that fits.
-        LevelController.previousPatchesTotalDistance = levelDistance(23) - 300f;
+        LevelController.previousPatchesTotalDistance = LevelDistance(23) - 300f;
         LevelManager.instance.ReachedEndOfPatch();
         Assert.True((bool)SceneKit.Get(elements, "isLevelEnd"));
         AssertPortalAt(300f, elements, patches, LevelManager.instance.levels[23].patchIndex);
@@ -64,5 +64,5 @@ public class GameClassesTests : GameTest
         Assert.Contains(Enumerable.Range(patch * 3, 3), k => Math.Abs(elements.splineEndLerpValue * patches.GetSplinePath(k) - distance) < 1f);
     }
 
-    static float levelDistance(int index) { return LevelManager.instance.levels[index].distance; }
+    static float LevelDistance(int index) { return LevelManager.instance.levels[index].distance; }
 }
