@@ -69,7 +69,7 @@ public class LevelManager : MonoBehaviour
         // ElementsGenerator ends the level 0.1 of the spline past the portal, so the portal goes on
         // this spline only if that is still before its end; else -1 and a later spline gets it.
         float portalPos = -1f;
-        if (distanceLeft / patchMaker.GetSplinePath(splineIndex) + 0.1f < 1f)
+        if (distanceLeft / patchMaker.GetSplineLength(splineIndex) + 0.1f < 1f)
         {
             portalPos = distanceLeft;
         }

@@ -263,7 +263,7 @@ public class PatchMaker : MonoBehaviour {
         whitenessUITexture.color = new Color(1f, 1f, 1f, 0f);
     }
 
-    public float GetSplinePath(int splineIndex)
+    public float GetSplineLength(int splineIndex)
     {
         Vector3[] points = SplineHelper.GetSplinePoints(splinesList[splineIndex]);
         if (reverseSpline)

@@ -61,7 +61,7 @@ public class GameClassesTests : GameTest
     // The portal sits at that distance along one of the patch's three splines.
     static void AssertPortalAt(float distance, ElementsGenerator elements, PatchMaker patches, int patch)
     {
-        Assert.Contains(Enumerable.Range(patch * 3, 3), k => Math.Abs(elements.splineEndLerpValue * patches.GetSplinePath(k) - distance) < 1f);
+        Assert.Contains(Enumerable.Range(patch * 3, 3), k => Math.Abs(elements.splineEndLerpValue * patches.GetSplineLength(k) - distance) < 1f);
     }
 
     static float LevelDistance(int index) { return LevelManager.instance.levels[index].distance; }
