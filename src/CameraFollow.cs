@@ -104,8 +104,6 @@ public class CameraFollow : MonoBehaviour
 
             transform.rotation = Quaternion.Euler(xAngle + angleOffset + startingAngleOffset, yAngle, 0);
 
-            transform.rotation = Quaternion.Euler(xAngle + angleOffset + startingAngleOffset, yAngle, 0);
-
             // Shifts posOffset sideways along the yaw, then pulls back by targetDistance (negative
             // = behind) along the view direction.
             transform.position = new Vector3(posOffset * Mathf.Sin(Mathf.Deg2Rad * transform.localEulerAngles.y), 0, posOffset * Mathf.Cos(Mathf.Deg2Rad * transform.localEulerAngles.y)) + followTarget.position + transform.rotation * new Vector3(0.0f, 0.0f, targetDistance);
